@@ -1,0 +1,9 @@
+namespace FirstFloor.ModernUI.App.Widget.tstory
+{
+	public enum editMode
+	{
+		modPost,
+		newPost,
+		none
+	}
+}

@@ -1,0 +1,4 @@
+namespace FirstFloor.ModernUI.App.Youtube
+{
+	public delegate void SelectedEventHandler(sbyte num);
+}

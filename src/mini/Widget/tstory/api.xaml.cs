@@ -1,0 +1,164 @@
+using FirstFloor.ModernUI.App.Properties;
+using Microsoft.CSharp.RuntimeBinder;
+using mshtml;
+using SHDocVw;
+using System;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+namespace FirstFloor.ModernUI.App.Widget.tstory
+{
+    // api.xaml에 대한 상호 작용 논리
+    public partial class TistoryApiPanel : UserControl
+    {
+        public static editMode emode = editMode.none;
+        private Uri uri;
+        public static string 토큰;
+        public static string 블로그url;
+        public static string 블로그;
+        public static StringBuilder formatBuffer;
+        private static string temp;
+        public static bool loggedOn;
+        private static InternetExplorer ie;
+        private static bool 재생성;
+
+        private bool 들어갔냐;
+        //*************************생성자***************************
+        public TistoryApiPanel()
+        {
+            InitializeComponent();
+            formatBuffer = new StringBuilder();
+            uri = new Uri("/Widget/tstory/t_list.xaml", UriKind.Relative);
+            네비게이트(null);
+            AppState.mainWindow.Closing += (x, t) =>
+            {
+                if (ie != null && !ie.Visible) ie.Quit();
+            };
+            갱신.Click += (s, e) => 토큰받기시작();
+            정보.Click += (s, e) => 네비게이트("http://helpblog.example/108");
+            저장.Click += (s, e) => 정보저장();
+            if (Settings.Default.정보저장)
+            {
+                mail.Text = Settings.Default.t_id;
+                pw.Password = Settings.Default.t_pw;
+                blog.Text = 블로그url = Settings.Default.t_blog;
+                client_id.Text = Settings.Default.t_api_id;
+                callback.Text = Settings.Default.t_callback;
+                토큰받기시작();
+            }
+        }
+        private void 정보저장()
+        {
+            if(validChar(mail)&& validChar(blog) && validChar(client_id) && validChar(callback) && validChar(pw))
+            {
+                Settings.Default.정보저장 = true;
+                Settings.Default.t_id = mail.Text;
+                Settings.Default.t_pw = pw.Password;
+                Settings.Default.t_blog = blog.Text;
+                Settings.Default.t_api_id = client_id.Text;
+                Settings.Default.t_callback = callback.Text;
+                Settings.Default.Save();
+                monitor.Text = "정보저장완료. 토큰갱신하세요.";
+            }
+            else monitor.Text = "빈 칸에 정보입력必";
+        }
+        private void 토큰얻기()
+        {
+            if(ie.LocationURL.Contains("#access_token="))
+            {
+                들어갔냐 = true;
+                return;
+            }
+            if(ie.LocationName!= "로그인 | TISTORY")
+            {
+                들어갔냐 = false;
+                return;
+            }
+            IHTMLDocument3 doc = (IHTMLDocument3)ie.Document;
+            IHTMLElement elem = doc.getElementsByName("loginId").item("loginId", 0);
+            elem.setAttribute("value", Settings.Default.t_id, 0);
+            IHTMLElement elem2 = doc.getElementsByName("loginPw").item("password", 0);
+            elem2.setAttribute("value", Settings.Default.t_pw, 0);
+            HTMLDocument HtmlDoc = ie.Document as HTMLDocument;
+            IHTMLElement element = HtmlDoc.getElementsByTagName("button").item(Type.Missing, 0);
+            들어갔냐 = true;
+            element.click();
+        }
+        private async void 토큰받기확인(int i)
+        {
+            if (들어갔냐)   
+            {
+                토큰완료();
+                return;
+            }
+            if (i> 6) return;
+            await Task.Delay(1000);
+            토큰받기확인(i + 1);
+        }
+        private void 토큰완료()
+        {
+            try
+            {
+                토큰 = ie.LocationURL.Split('=')[1];
+                monitor.Text = "받은 토큰: " + 토큰;
+                loggedOn = true;
+                AppState.link.LinkNavigator.Navigate(uri, this, null);
+            }
+            catch { }
+        }
+        private bool validChar(TextBox ob)
+        {
+            if (string.IsNullOrEmpty(ob.Text) || string.IsNullOrWhiteSpace(ob.Text)) return false;
+            else return true;
+        }
+        private bool validChar(PasswordBox ob)
+        {
+            if (string.IsNullOrEmpty(ob.Password) || string.IsNullOrWhiteSpace(ob.Password)) return false;
+            else return true;
+        }
+        public static string getStr(string a, string b)
+        {
+            temp = formatBuffer.AppendFormat(a, b).ToString();
+            formatBuffer.Length = 0;
+            return temp;
+        }
+        public static string getStr(string a, string b, string c)
+        {
+            temp = formatBuffer.AppendFormat(a, b, c).ToString();
+            formatBuffer.Length = 0;
+            return temp;
+        }
+        public static string getStr(string a, string b, string c, string d)
+        {
+            temp = formatBuffer.AppendFormat(a, b, c, d).ToString();
+            formatBuffer.Length = 0;
+            return temp;
+        }
+        public static string getStr(string a, string b, string c, string d, string e)
+        {
+            temp = formatBuffer.AppendFormat(a, b, c, d, e).ToString();
+            formatBuffer.Length = 0;
+            return temp;
+        }
+        public static string getStr(string a, string b, string c, string d, int e, string f, string g, string h)
+        {
+            temp = formatBuffer.AppendFormat(a, b, c, d, e, f, g, h).ToString();
+            formatBuffer.Length = 0;
+            return temp;
+        }
+    }
+    public class TistoryAPI{
+        private string _v;
+        private string _rc;
+        private string _d;
+        private string _c;
+        public string 제목 { get => _v; set => _v = value; }
+        public string 댓글 { get => _rc; set => _rc = value; }
+        public string 날짜 { get => _d; set => _d = value; }
+        public string 번호 { get => _c; set => _c = value; }
+    }
+}
