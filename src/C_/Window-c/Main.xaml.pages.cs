@@ -13,12 +13,10 @@ using FirstFloor.ModernUI.App.Properties;
 using HtmlAgilityPack;
 using System.Windows.Media.Animation;
 using FirstFloor.ModernUI.App.MyPages;
-using FirstFloor.ModernUI.App.Widget.test;
 using System.Media;
 using FirstFloor.ModernUI.App.Widget.텍스트에디터;
 using FirstFloor.ModernUI.App.Widget.DoList;
 using FirstFloor.ModernUI.App.Widget.string_replacer;
-using FirstFloor.ModernUI.Windows.Controls.Dialogs;
 using FirstFloor.ModernUI.App.Widget.picture;
 
 namespace FirstFloor.ModernUI.App

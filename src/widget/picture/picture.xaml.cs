@@ -1,9 +1,7 @@
 using FirstFloor.ModernUI.App.Properties;
 
 using FirstFloor.ModernUI.App.Dialog;
-using FirstFloor.ModernUI.App.Library;
 using FirstFloor.ModernUI.App.MyPages;
-using FirstFloor.ModernUI.App.Scripts;
 using FirstFloor.ModernUI.Presentation;
 using FirstFloor.ModernUI.Windows.Controls;
 using System;

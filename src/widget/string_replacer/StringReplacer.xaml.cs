@@ -6,7 +6,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using static FirstFloor.ModernUI.App.Widget.Void;
+using static FirstFloor.ModernUI.App.Void;
 
 namespace FirstFloor.ModernUI.App.Widget.string_replacer
 {

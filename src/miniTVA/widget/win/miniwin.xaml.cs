@@ -16,7 +16,6 @@ using System.Net.NetworkInformation;
 using YoutubeExtractor;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
-using mini.Properties;
 
 namespace FirstFloor.ModernUI.App.Widget.win
 {

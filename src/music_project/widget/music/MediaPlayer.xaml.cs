@@ -21,7 +21,7 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using HtmlAgilityPack;
 using YoutubeExtractor;
-using static FirstFloor.ModernUI.App.Binder.Str;
+using static FirstFloor.ModernUI.App.Str;
 
 namespace FirstFloor.ModernUI.App.Widget
 {

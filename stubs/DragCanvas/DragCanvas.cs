@@ -1,0 +1,1 @@
+namespace WPF.JoshSmith.Controls { public class DragCanvas : System.Windows.Controls.Canvas {} }

@@ -1,0 +1,37 @@
+// Stand-in for FirstFloor ModernUI (see Properties.cs): the names of its links beside a frame that shows the chosen one.
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using FirstFloor.ModernUI.Presentation;
+
+namespace FirstFloor.ModernUI.Windows.Controls
+{
+    public class ModernTab : Control
+    {
+        public static readonly DependencyProperty SelectedSourceProperty = DependencyProperty.Register(
+            "SelectedSource", typeof(Uri), typeof(ModernTab),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        static ModernTab()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(ModernTab), new FrameworkPropertyMetadata(typeof(ModernTab)));
+        }
+
+        public ModernTab()
+        {
+            Links = new LinkCollection();
+            Loaded += (s, e) =>
+            {
+                if (SelectedSource == null && Links.Count > 0) SelectedSource = Links[0].Source;
+            };
+        }
+
+        public LinkCollection Links { get; private set; }
+
+        public Uri SelectedSource
+        {
+            get { return (Uri)GetValue(SelectedSourceProperty); }
+            set { SetValue(SelectedSourceProperty, value); }
+        }
+    }
+}

@@ -1,0 +1,40 @@
+// Stand-in for FirstFloor ModernUI (see Properties.cs): a window that shows the page of its ContentSource
+// below a row of links, and keeps its own Content in the visual tree at the bottom.
+using System;
+using System.Windows;
+using FirstFloor.ModernUI.Presentation;
+
+namespace FirstFloor.ModernUI.Windows.Controls
+{
+    public class ModernWindow : Window
+    {
+        public static readonly DependencyProperty ContentSourceProperty = DependencyProperty.Register(
+            "ContentSource", typeof(Uri), typeof(ModernWindow),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        static ModernWindow()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(ModernWindow), new FrameworkPropertyMetadata(typeof(ModernWindow)));
+        }
+
+        public ModernWindow()
+        {
+            Links = new LinkCollection();
+        }
+
+        /// <summary>
+        /// The links above the page; choosing one sets ContentSource.
+        /// </summary>
+        public LinkCollection Links { get; private set; }
+
+        public Uri ContentSource
+        {
+            get { return (Uri)GetValue(ContentSourceProperty); }
+            set { SetValue(ContentSourceProperty, value); }
+        }
+    }
+
+    public class ModernWindow2 : ModernWindow
+    {
+    }
+}
