@@ -26,7 +26,7 @@ namespace FirstFloor.ModernUI.Windows.Controls
             };
         }
 
-        public LinkCollection Links { get; private set; }
+        public LinkCollection Links { get; set; }
 
         public Uri SelectedSource
         {

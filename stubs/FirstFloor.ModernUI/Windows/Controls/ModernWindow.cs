@@ -25,7 +25,7 @@ namespace FirstFloor.ModernUI.Windows.Controls
         /// <summary>
         /// The links above the page; choosing one sets ContentSource.
         /// </summary>
-        public LinkCollection Links { get; private set; }
+        public LinkCollection Links { get; set; }
 
         public Uri ContentSource
         {
