@@ -10,7 +10,10 @@ namespace FirstFloor.ModernUI.Windows.Controls
     {
         public static readonly DependencyProperty SelectedSourceProperty = DependencyProperty.Register(
             "SelectedSource", typeof(Uri), typeof(ModernTab),
-            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (o, e) => LinkSelection.Show(((ModernTab)o).linkList, ((ModernTab)o).Links, (Uri)e.NewValue)));
+
+        private ListBox linkList;
 
         static ModernTab()
         {
@@ -27,6 +30,13 @@ namespace FirstFloor.ModernUI.Windows.Controls
         }
 
         public LinkCollection Links { get; set; }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            linkList = GetTemplateChild("PART_Links") as ListBox;
+            LinkSelection.Join(linkList, Links, this, SelectedSourceProperty);
+        }
 
         public Uri SelectedSource
         {

@@ -2,6 +2,7 @@
 // below a row of links, and keeps its own Content in the visual tree at the bottom.
 using System;
 using System.Windows;
+using System.Windows.Controls;
 using FirstFloor.ModernUI.Presentation;
 
 namespace FirstFloor.ModernUI.Windows.Controls
@@ -10,7 +11,10 @@ namespace FirstFloor.ModernUI.Windows.Controls
     {
         public static readonly DependencyProperty ContentSourceProperty = DependencyProperty.Register(
             "ContentSource", typeof(Uri), typeof(ModernWindow),
-            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (o, e) => LinkSelection.Show(((ModernWindow)o).linkList, ((ModernWindow)o).Links, (Uri)e.NewValue)));
+
+        private ListBox linkList;
 
         static ModernWindow()
         {
@@ -26,6 +30,13 @@ namespace FirstFloor.ModernUI.Windows.Controls
         /// The links above the page; choosing one sets ContentSource.
         /// </summary>
         public LinkCollection Links { get; set; }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            linkList = GetTemplateChild("PART_Links") as ListBox;
+            LinkSelection.Join(linkList, Links, this, ContentSourceProperty);
+        }
 
         public Uri ContentSource
         {
