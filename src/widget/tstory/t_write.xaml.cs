@@ -22,6 +22,7 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
         public t_write()
         {
             InitializeComponent();
+            foreach (PostVisibility v in Enum.GetValues(typeof(PostVisibility))) cb공개설정.Items.Add(v);
             업로드.Click += (s, e) => 업로드Click();
             취소.Click += (s, e) => 취소Click();
         }
@@ -134,7 +135,7 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
                 RB.Document.Blocks.Add(new Paragraph(new Run(t_list.content)));
                 postId = t_list.id;
                 설정(t_list.visibility, PostOptions.visibility);
-                설정(t_list.categoryId, PostOptions.카테고리);
+                설정(t_list.visibility, PostOptions.카테고리);
 
             }
             else if (TistoryApiPanel.emode == editMode.newPost) {

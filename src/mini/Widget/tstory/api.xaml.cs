@@ -36,7 +36,7 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
             네비게이트(null);
             AppState.mainWindow.Closing += (x, t) =>
             {
-                if (ie != null && !ie.Visible) ie.Quit();
+                if (ie != null && !재생성 && !ie.Visible) ie.Quit();
             };
             갱신.Click += (s, e) => 토큰받기시작();
             정보.Click += (s, e) => 네비게이트("http://helpblog.example/108");
@@ -58,13 +58,46 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
                 Settings.Default.정보저장 = true;
                 Settings.Default.t_id = mail.Text;
                 Settings.Default.t_pw = pw.Password;
-                Settings.Default.t_blog = blog.Text;
+                Settings.Default.t_blog = 블로그url = blog.Text;
                 Settings.Default.t_api_id = client_id.Text;
                 Settings.Default.t_callback = callback.Text;
                 Settings.Default.Save();
                 monitor.Text = "정보저장완료. 토큰갱신하세요.";
             }
             else monitor.Text = "빈 칸에 정보입력必";
+        }
+        // url을 ie창에 보여줌. null이면 ie만 준비(숨김)
+        public static void 네비게이트(string url)
+        {
+            if (ie == null || 재생성)
+            {
+                ie = Activator.CreateInstance(Type.GetTypeFromProgID("InternetExplorer.Application")) as InternetExplorer;
+                재생성 = false;
+                ie.OnQuit += () => 재생성 = true;
+            }
+            if (url == null) return;
+            ie.Navigate(url);
+            ie.Visible = true;
+        }
+        private void 토큰받기시작()
+        {
+            if (string.IsNullOrEmpty(블로그url))
+            {
+                monitor.Text = "정보저장 후 토큰갱신하세요.";
+                return;
+            }
+            블로그 = 블로그url.EndsWith(".tistory.com") ? 블로그url.Substring(0, 블로그url.Length - ".tistory.com".Length) : 블로그url;
+            들어갔냐 = false;
+            네비게이트(null);
+            ie.DocumentComplete -= 페이지완료;
+            ie.DocumentComplete += 페이지완료;
+            ie.Navigate(getStr("https://www.tistory.com/oauth/authorize?client_id={0}&redirect_uri={1}&response_type=token", Settings.Default.t_api_id, Settings.Default.t_callback));
+            monitor.Text = "토큰받는 중...";
+            토큰받기확인(0);
+        }
+        private void 페이지완료(object pDisp, ref object URL)
+        {
+            토큰얻기();
         }
         private void 토큰얻기()
         {
@@ -90,12 +123,18 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
         }
         private async void 토큰받기확인(int i)
         {
-            if (들어갔냐)   
+            if (들어갔냐 && ie.LocationURL.Contains("#access_token="))   
             {
+                ie.DocumentComplete -= 페이지완료;
                 토큰완료();
                 return;
             }
-            if (i> 6) return;
+            if (i> 6)
+            {
+                ie.DocumentComplete -= 페이지완료;
+                monitor.Text = "토큰받기 실패. 정보를 확인하고 토큰갱신하세요.";
+                return;
+            }
             await Task.Delay(1000);
             토큰받기확인(i + 1);
         }
@@ -141,6 +180,12 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
         public static string getStr(string a, string b, string c, string d, string e)
         {
             temp = formatBuffer.AppendFormat(a, b, c, d, e).ToString();
+            formatBuffer.Length = 0;
+            return temp;
+        }
+        public static string getStr(string a, string b, string c, string d, int e, string f, string g)
+        {
+            temp = formatBuffer.AppendFormat(a, b, c, d, e, f, g).ToString();
             formatBuffer.Length = 0;
             return temp;
         }

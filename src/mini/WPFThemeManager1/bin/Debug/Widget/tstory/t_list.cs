@@ -312,6 +312,7 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
             if (currentPost_id == null)
                 return;
 
+            TistoryApiPanel.emode = editMode.modPost;
             writePost();
         }
 
