@@ -14,6 +14,7 @@ using FirstFloor.ModernUI.App.Server;
 using System.IO;
 using HtmlAgilityPack;
 using System.Net;
+using System.Xml.Linq;
 using FirstFloor.ModernUI.App.Properties;
 using FirstFloor.ModernUI.App.Widget.movie;
 using FirstFloor.ModernUI.Windows.Controls;
@@ -492,6 +493,7 @@ namespace FirstFloor.ModernUI.App.Youtube
         {
             if (!this.accessComplte)
             {
+                closePbar();
                 return false;
             }
             if (infos == null || infos.Count < 1)

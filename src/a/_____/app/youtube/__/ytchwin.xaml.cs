@@ -113,7 +113,7 @@ namespace FirstFloor.ModernUI.App.Youtube.채널
                     return;
             }
 
-            AppState.유투브메인.ch = playlistId;
+            AppState.유투브메인.ChannelName = playlistId;
             AppState.유투브메인.썸네일등장해볼까(playlistId);
         }
 

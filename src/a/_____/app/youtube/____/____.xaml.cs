@@ -250,7 +250,7 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
         private string getDownURL()
         {
             int resolution = AppState.유투브메인.해상도.SelectedIndex;
-            return AppState.유투브메인.Linfo[resolution].C;
+            return AppState.유투브메인.Linfo[resolution].Url;
         }
 
         private bool isValidated(object sender)
