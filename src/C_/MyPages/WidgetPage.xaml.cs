@@ -2,6 +2,7 @@ using FirstFloor.ModernUI.App.Widget;
 using FirstFloor.ModernUI.App.Widget.cpu;
 using FirstFloor.ModernUI.App.Widget.DoList;
 using FirstFloor.ModernUI.App.Widget.english;
+using FirstFloor.ModernUI.App.Widget.Music;
 using FirstFloor.ModernUI.App.Widget.picture;
 using FirstFloor.ModernUI.App.Widget.string_replacer;
 using FirstFloor.ModernUI.App.Widget.weather;

@@ -31,7 +31,7 @@ namespace FirstFloor.ModernUI.App.Widget.win
         public miniWin()
         {
             InitializeComponent();
-            Void.winPosition(this, close);
+            Void.winPosition(this, close, null);
             topmenu.MouseLeftButtonDown += (s, e) => dragWindow(e); /// 창위치 이동
 
             /// 테스트모드 실행, 기본은 비활성화
