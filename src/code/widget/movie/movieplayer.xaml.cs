@@ -193,6 +193,9 @@ namespace FirstFloor.ModernUI.App.Widget.movie
                 readComplete1 = false;
                 readComplete2 = false;
                 reached = false;
+                자막친구1 = 자막친구2 = null;
+                listSMI1.Clear();
+                listSMI2.Clear();
                 if (File.Exists(path))
                 {
                     if (AppState.movieWin != null)
@@ -279,7 +282,7 @@ namespace FirstFloor.ModernUI.App.Widget.movie
 
         private void 개별파일지우기(object sender, MouseButtonEventArgs e)
         {
-            ob.listCollection.Remove((listBoxItem)_list.SelectedItem);
+            ob.listCollection.Remove((listBoxItem)((FrameworkElement)sender).DataContext);
             writeData();
 
             if (zero_media())
@@ -539,9 +542,9 @@ namespace FirstFloor.ModernUI.App.Widget.movie
             {
                 live.video.Play();
                 live.timer.Start();
+                wait();
                 await Task.Delay(5000);
                 싱크맞추기(listsmi);
-                wait();
                 return;
             }
             else

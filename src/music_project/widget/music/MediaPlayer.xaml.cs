@@ -103,6 +103,7 @@ namespace FirstFloor.ModernUI.App.Widget
         private void MenuItem_rename_Click(object sender, RoutedEventArgs e) { ReName(); }
         private void MenuItem_EditEntire_true_Click(object sender, RoutedEventArgs e) { EditEntire(true); }
         private void MenuItem_EditEntire_false_Click(object sender, RoutedEventArgs e) { EditEntire(false); }
+        private void MenuItem_fileRenamer_Click(object sender, RoutedEventArgs e) { goToFileRenamer(); }
         //mainTree 이벤트처리
         private void selectedItems()
         {
@@ -154,6 +155,7 @@ namespace FirstFloor.ModernUI.App.Widget
             if (element is TreeViewItem)
             {
                 element.Focus();
+                selectedItems();
                 cm.PlacementTarget = element as TreeViewItem;
                 cm.IsOpen = true;
                 e.Handled = true;
@@ -274,7 +276,7 @@ namespace FirstFloor.ModernUI.App.Widget
                 if (mainTree.HasItems) selectedChild = ListmainTreeNode[0];
                 else return;
             }
-            Basic dialog = new Basic(dialogBox.selectNode, selectedChild.Uid, ListmainTreeNode);
+            Basic dialog = new Basic(dialogBox.selectNode, getCurrentMainNodeString(), ListmainTreeNode);
             bool? result = dialog.ShowDialog();
             if (result == true)
             {
@@ -305,7 +307,7 @@ namespace FirstFloor.ModernUI.App.Widget
                 {
                     if (tvi.Uid == uid)
                     {
-                        if (tvi == ListSubTrees[0])
+                        if (temptvi.Count == 0)
                             writeToMusicList(tvi, 0);
                         else
                             writeToMusicList(tvi, 1);
@@ -331,7 +333,7 @@ namespace FirstFloor.ModernUI.App.Widget
                 }
                 if (db == dialogBox.editEntire)
                 {
-                    replaceEntireNodeLine(rootTag, resText, repText);
+                    replaceEntireNodeLine(uid, resText, repText);
                     foreach (TreeViewItem tvi in ListSubTrees)
                     {
                         string header = tvi.Header.ToString();
@@ -347,7 +349,7 @@ namespace FirstFloor.ModernUI.App.Widget
                 }
                 else
                 {
-                    replaceEntireListLine(rootTag, resText, repText);
+                    replaceEntireListLine(uid, resText, repText);
                     foreach (TreeViewItem tvi in ListSubTrees)
                     {
                         replaceList(tvi, resText, repText);
@@ -373,7 +375,7 @@ namespace FirstFloor.ModernUI.App.Widget
             }
             if (isFound)
             {
-                System.IO.File.Delete(dir + "\\" + "myopinion");          //일단 기존의 파일 제목목록을 지운다
+                System.IO.File.Delete(dir + "\\" + "myopinion.txt");          //일단 기존의 파일 제목목록을 지운다
                 myoptInit();                                                //제목목록을 다시 채운다.
             }
         }
@@ -428,7 +430,7 @@ namespace FirstFloor.ModernUI.App.Widget
         {
             for (int i = 0; i < MyOptPara.Count; i++)
             {
-                if (MyOptPara[i].StartsWith("[tit"))
+                if (MyOptPara[i].StartsWith("^"))
                 {
                     if (MyOptPara[i].Contains(ori))
                     {
@@ -1039,9 +1041,9 @@ namespace FirstFloor.ModernUI.App.Widget
 
         void del()
         {
-            for (int i = tempi.Count - 1, j = 0; j < i; j++)
+            for (int i = tempi.Count - 1; i >= 0; i--)
             {
-                MyOptPara.Remove(MyOptPara[tempi[j]]);
+                MyOptPara.RemoveAt(tempi[i]);
             }
         }
 
@@ -1274,6 +1276,10 @@ namespace FirstFloor.ModernUI.App.Widget
             if (checkTAG)
             {
                 string text = System.Text.Encoding.Default.GetString(byteRead, 33, 30).Replace("\0", "");
+                타이틀.Text = System.Text.Encoding.Default.GetString(byteRead, 3, 30).Replace("\0", "");
+                앨범.Text = System.Text.Encoding.Default.GetString(byteRead, 63, 30).Replace("\0", "");
+                년도.Text = System.Text.Encoding.Default.GetString(byteRead, 93, 4).Replace("\0", "");
+                장르.Text = System.Text.Encoding.Default.GetString(byteRead, 127, 1).Replace("\0", "");
                 if (text==artist)
                 {
                     fs.Flush();
@@ -1282,11 +1288,7 @@ namespace FirstFloor.ModernUI.App.Widget
                 }
 
                 artist = text;
-                타이틀.Text = System.Text.Encoding.Default.GetString(byteRead, 3, 30).Replace("\0", "");
                 가수명.Text = text;
-                앨범.Text = System.Text.Encoding.Default.GetString(byteRead, 63, 30).Replace("\0", "");
-                년도.Text = System.Text.Encoding.Default.GetString(byteRead, 93, 4).Replace("\0", "");
-                장르.Text = System.Text.Encoding.Default.GetString(byteRead, 127, 1).Replace("\0", "");
                 AppState.SB.AppendFormat(@"http://ws.audioscrobbler.com/2.0/?method=artist.getinfo&artist={0}&api_key=YOUR_LASTFM_API_KEY", artist).Replace(" ", "+");
             }
             fs.Flush();
@@ -1632,19 +1634,19 @@ namespace FirstFloor.ModernUI.App.Widget
                 FileStream file2 = new FileStream(path, FileMode.Open, FileAccess.Write, FileShare.ReadWrite);
                 file2.Seek(-125, SeekOrigin.End);
                 byte[] title = System.Text.Encoding.Default.GetBytes(타이틀.Text);
-                file2.Write(title, 0, 타이틀.Text.Length);
+                file2.Write(title, 0, title.Length);
                 file2.Seek(-95, SeekOrigin.End);
                 byte[] artist = System.Text.Encoding.Default.GetBytes(가수명.Text);
-                file2.Write(artist, 0, 가수명.Text.Length);
+                file2.Write(artist, 0, artist.Length);
                 file2.Seek(-65, SeekOrigin.End);
                 byte[] album = System.Text.Encoding.Default.GetBytes(앨범.Text);
-                file2.Write(album, 0, 앨범.Text.Length);
+                file2.Write(album, 0, album.Length);
                 file2.Seek(-35, SeekOrigin.End);
                 byte[] year = System.Text.Encoding.Default.GetBytes(년도.Text);
-                file2.Write(year, 0, 년도.Text.Length);
+                file2.Write(year, 0, year.Length);
                 byte[] genre = System.Text.Encoding.Default.GetBytes(장르.Text);
-                file2.Write(genre, 0, 장르.Text.Length);
                 file2.Seek(-1, SeekOrigin.End);
+                file2.Write(genre, 0, genre.Length);
                 file2.Flush();
                 file2.Close();
                 플레이어.Source = new Uri(path, UriKind.Absolute);
