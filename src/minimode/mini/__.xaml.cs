@@ -534,6 +534,7 @@ namespace FirstFloor.ModernUI.App
                 Settings.Default.YoutubeIndex = Num.스타트인덱스;
                 Settings.Default.search_based = (sbyte)AppState.유투브메인.search_based;
             }
+            if (Widget.MediaPlayer.opt주소 != null) Void.tryCatch("myopinion.txt", Widget.MediaPlayer.MyOpt_writeFile_from_list);   //음악 메모 저장
 
             Settings.Default.Save();
             Application.Current.Shutdown();

@@ -326,6 +326,7 @@ namespace FirstFloor.ModernUI.App.Widget
                 if (s[1].StartsWith("rep"))
                 {
                     if (s.Count() != 4) return; repText = s[3];
+                    if (resText.EndsWith(" ")) resText = resText.Substring(0, resText.Length - 1);   //명령 사이의 띄어쓰기 한 칸은 구분자
                 }
                 else if (s[1].StartsWith("del"))
                 {
@@ -337,7 +338,7 @@ namespace FirstFloor.ModernUI.App.Widget
                     foreach (TreeViewItem tvi in ListSubTrees)
                     {
                         string header = tvi.Header.ToString();
-                        if (header.Contains(resText))
+                        if (tvi.Uid == uid && header.Contains(resText))
                         {
                             tvi.Header = header.Replace(resText, repText);
                             string current = tvi.Tag.ToString();
@@ -352,13 +353,14 @@ namespace FirstFloor.ModernUI.App.Widget
                     replaceEntireListLine(uid, resText, repText);
                     foreach (TreeViewItem tvi in ListSubTrees)
                     {
-                        replaceList(tvi, resText, repText);
+                        if (tvi.Uid == uid) replaceList(tvi, resText, repText);
                     }
                 }
             }
         }
         void replaceList(TreeViewItem tvi, string resText, string repText)
         {
+            isFound = false;
             string dir = tvi.Tag.ToString();    //tag에 지니고 있는 파일경로지정
             foreach (TreeViewItem tv in tvi.Items)
             {
@@ -520,6 +522,7 @@ namespace FirstFloor.ModernUI.App.Widget
         }
         void replaceEntireNodeLine(string root, string node, string replace)
         {
+            isFound = false;
             string tempFile = System.IO.Path.GetTempFileName();
             using (var sr = new System.IO.StreamReader(주소))
             using (var sw = new System.IO.StreamWriter(tempFile))
@@ -533,7 +536,9 @@ namespace FirstFloor.ModernUI.App.Widget
                     if (!line.StartsWith("[ro"))
                         if (array[1] == root && array[2].Contains(node))
                         {
-                            line = line.Replace(node, replace);
+                            array[2] = array[2].Replace(node, replace);
+                            if (line.StartsWith("[su")) array[3] = array[3].Replace(node, replace);    //[sub]는 폴더경로도 바꾼다
+                            line = string.Join("^", array);
                             isFound = true;
                         }
                     sw.WriteLine(line);
@@ -541,16 +546,16 @@ namespace FirstFloor.ModernUI.App.Widget
             }
             System.IO.File.Delete(주소);
             System.IO.File.Move(tempFile, 주소);
-            if (isFound)
+            if (isFound && opt주소 != null)
             {
-                System.IO.File.Delete(selectedParent.Tag + @"\" + "myopinion.txt");			//일단 기존의 파일 제목목록을 지운다
+                System.IO.File.Delete(opt주소);			//일단 기존의 파일 제목목록을 지운다
                 myoptInit();													//제목목록을 다시 채운다.
             }
         }
         void myoptInit()
         {
             isFound = false;
-            createFile(opt주소);
+            if (opt주소 != null) createFile(opt주소);    //열린 기록파일이 없으면 만들 것도 없다
             MyOptPara.Clear();
         }
         void replaceEntireListLine(string root, string node, string replace)
@@ -565,9 +570,12 @@ namespace FirstFloor.ModernUI.App.Widget
                     string[] array = line.Split('^');
                     if (line == "")
                         continue;
-                    if (!line.StartsWith("[ro"))
+                    if (line.StartsWith("[li"))
                         if (array[1] == root && array[3].Contains(node))
-                            line = line.Replace(node, replace);
+                        {
+                            array[3] = array[3].Replace(node, replace);
+                            line = string.Join("^", array);
+                        }
                     sw.WriteLine(line);
                 }
             }
@@ -1634,17 +1642,22 @@ namespace FirstFloor.ModernUI.App.Widget
                 FileStream file2 = new FileStream(path, FileMode.Open, FileAccess.Write, FileShare.ReadWrite);
                 file2.Seek(-125, SeekOrigin.End);
                 byte[] title = System.Text.Encoding.Default.GetBytes(타이틀.Text);
+                Array.Resize(ref title, 30);   //고정 길이, 남는 자리는 0
                 file2.Write(title, 0, title.Length);
                 file2.Seek(-95, SeekOrigin.End);
                 byte[] artist = System.Text.Encoding.Default.GetBytes(가수명.Text);
+                Array.Resize(ref artist, 30);   //고정 길이, 남는 자리는 0
                 file2.Write(artist, 0, artist.Length);
                 file2.Seek(-65, SeekOrigin.End);
                 byte[] album = System.Text.Encoding.Default.GetBytes(앨범.Text);
+                Array.Resize(ref album, 30);   //고정 길이, 남는 자리는 0
                 file2.Write(album, 0, album.Length);
                 file2.Seek(-35, SeekOrigin.End);
                 byte[] year = System.Text.Encoding.Default.GetBytes(년도.Text);
+                Array.Resize(ref year, 4);   //고정 길이, 남는 자리는 0
                 file2.Write(year, 0, year.Length);
                 byte[] genre = System.Text.Encoding.Default.GetBytes(장르.Text);
+                Array.Resize(ref genre, 1);   //고정 길이, 남는 자리는 0
                 file2.Seek(-1, SeekOrigin.End);
                 file2.Write(genre, 0, genre.Length);
                 file2.Flush();
