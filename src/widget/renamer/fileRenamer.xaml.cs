@@ -88,7 +88,6 @@ namespace FirstFloor.ModernUI.App.Widget.Music
         bool 명령읽기(string text, out string 찾을, out string 바꿀)
         {
             찾을 = 바꿀 = null;
-            if (폴더 == null) return false;
             string[] s = text.Split('/');
             if (s.Length < 3 || s[0].Trim() != "") return false;
             for (int i = 1; i < s.Length - 1; i++)  //명령 사이의 띄어쓰기 한 칸은 구분자
@@ -101,7 +100,6 @@ namespace FirstFloor.ModernUI.App.Widget.Music
             else return false;
             찾을 = s[2];
             if (찾을 == "") return false;
-            if (바꿀.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0) return false;
             if (node != null && 바꿀.Contains("^")) return false;  //music_list.txt의 구분자
             return true;
         }
@@ -118,16 +116,9 @@ namespace FirstFloor.ModernUI.App.Widget.Music
                 string 이름 = Path.GetFileName(path);
                 if (!이름.Contains(찾을)) continue;
                 string 새이름 = 이름.Replace(찾을, 바꿀);
-                string 새주소 = Path.Combine(폴더, 새이름);
-                bool 겹침 = (File.Exists(새주소) || Directory.Exists(새주소)) && !string.Equals(이름, 새이름, StringComparison.OrdinalIgnoreCase);
-                if (새이름.Trim() == "" || 겹침)
-                {
-                    실패.Add(이름);
-                    continue;
-                }
                 try
                 {
-                    File.Move(path, 새주소);
+                    File.Move(path, Path.Combine(폴더, 새이름));
                     바뀐이름[이름] = 새이름;
                 }
                 catch (Exception ex)

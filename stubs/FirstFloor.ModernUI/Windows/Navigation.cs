@@ -16,12 +16,10 @@ namespace FirstFloor.ModernUI.Windows.Navigation
 
     public class NavigatingCancelEventArgs : NavigationEventArgs
     {
-        public bool Cancel { get; set; }
     }
 
     public class FragmentNavigationEventArgs : EventArgs
     {
-        public string Fragment { get; set; }
     }
 
     /// <summary>

@@ -16,7 +16,6 @@ namespace FirstFloor.ModernUI.Windows.Controls
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnSourceChanged));
 
         private readonly Dictionary<string, object> pages = new Dictionary<string, object>();
-        private bool reverting;
 
         public Uri Source
         {
@@ -27,37 +26,18 @@ namespace FirstFloor.ModernUI.Windows.Controls
         private static void OnSourceChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
             var frame = (ModernFrame)o;
-            if (frame.reverting) return;
-            frame.Navigate((Uri)e.OldValue, (Uri)e.NewValue);
+            frame.Navigate((Uri)e.NewValue);
         }
 
-        private void Navigate(Uri oldSource, Uri newSource)
+        private void Navigate(Uri newSource)
         {
             var oldPage = PageOf(Content) as IContent;
-            if (oldPage != null)
-            {
-                var navigating = new NavigatingCancelEventArgs { Frame = this, Source = newSource };
-                oldPage.OnNavigatingFrom(navigating);
-                if (navigating.Cancel)
-                {
-                    reverting = true;
-                    Source = oldSource;
-                    reverting = false;
-                    return;
-                }
-            }
+            if (oldPage != null) oldPage.OnNavigatingFrom(new NavigatingCancelEventArgs { Frame = this, Source = newSource });
 
             object shown = null;
-            string fragment = null;
             if (newSource != null)
             {
                 string path = newSource.OriginalString;
-                int hash = path.IndexOf('#');
-                if (hash >= 0)
-                {
-                    fragment = path.Substring(hash + 1);
-                    path = path.Substring(0, hash);
-                }
                 if (!pages.TryGetValue(path, out shown))
                 {
                     shown = Application.LoadComponent(new Uri(path, UriKind.RelativeOrAbsolute));
@@ -74,7 +54,6 @@ namespace FirstFloor.ModernUI.Windows.Controls
             var newPage = args.Content as IContent;
             if (newPage == null) return;
             newPage.OnNavigatedTo(args);
-            if (fragment != null) newPage.OnFragmentNavigation(new FragmentNavigationEventArgs { Fragment = fragment });
         }
 
         private static object PageOf(object shown)
