@@ -66,7 +66,7 @@ namespace FirstFloor.ModernUI.App.Dialog
                 Width = Num.pscreenWidth - Void.mainWidth;
                 if (Void.mainLeft == 0)
                 {
-                    Left = Width;
+                    Left = Void.mainWidth;
                 }
                 else
                 {
@@ -101,7 +101,7 @@ namespace FirstFloor.ModernUI.App.Dialog
                                 break;
                             case "url":
                                 if (tb.Text.Split('/').Length < 3) break;
-                                AppState.미디어.Source = new Uri(tb.Text.Split('/')[2], UriKind.Absolute);
+                                AppState.미디어.Source = new Uri(tb.Text.Substring(tb.Text.IndexOf("/url/") + 5), UriKind.Absolute);
                                 AppState.미디어.MediaOpened += (param0, param1) =>
                                 {
                                     AppState.미디어.Play();

@@ -193,6 +193,9 @@ namespace FirstFloor.ModernUI.App.Widget.movie
                 readComplete1 = false;
                 readComplete2 = false;
                 reached = false;
+                if (timer != null) timer.Stop();    //앞 영화의 싱크 대기 타이머
+                timer = null;
+                sync_index = 0;
                 자막친구1 = 자막친구2 = null;
                 listSMI1.Clear();
                 listSMI2.Clear();
@@ -544,6 +547,7 @@ namespace FirstFloor.ModernUI.App.Widget.movie
                 live.timer.Start();
                 wait();
                 await Task.Delay(5000);
+                if (live != AppState.movieWin) return;    //그 사이 다른 영화로 바뀌었다
                 싱크맞추기(listsmi);
                 return;
             }
@@ -585,6 +589,7 @@ namespace FirstFloor.ModernUI.App.Widget.movie
                 live.video.Play();
                 live.timer.Start();
                 await Task.Delay(5000);
+                if (live != AppState.movieWin) return;    //그 사이 다른 영화로 바뀌었다
                 싱크맞추기();
                 return;
             }

@@ -247,6 +247,7 @@ namespace FirstFloor.ModernUI.App.Widget.english
                     else
                     {
                         dic = new winFrame(300, 500, getStr(), null); relocate(null);
+                        dic.win.Closed += (param0, param1) => dic = null;   //닫힌 사전창은 없는 것으로
                     }
                 }
             }
