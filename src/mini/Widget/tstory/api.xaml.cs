@@ -5,6 +5,7 @@ using SHDocVw;
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
@@ -44,7 +45,7 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
             if (Settings.Default.정보저장)
             {
                 mail.Text = Settings.Default.t_id;
-                pw.Password = Settings.Default.t_pw;
+                pw.Password = 비번();
                 blog.Text = 블로그url = Settings.Default.t_blog;
                 client_id.Text = Settings.Default.t_api_id;
                 callback.Text = Settings.Default.t_callback;
@@ -57,7 +58,7 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
             {
                 Settings.Default.정보저장 = true;
                 Settings.Default.t_id = mail.Text;
-                Settings.Default.t_pw = pw.Password;
+                Settings.Default.t_pw = Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(pw.Password), null, DataProtectionScope.CurrentUser));
                 Settings.Default.t_blog = 블로그url = blog.Text;
                 Settings.Default.t_api_id = client_id.Text;
                 Settings.Default.t_callback = callback.Text;
@@ -65,6 +66,12 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
                 monitor.Text = "정보저장완료. 토큰갱신하세요.";
             }
             else monitor.Text = "빈 칸에 정보입력必";
+        }
+        // 저장된 비밀번호는 이 윈도우 사용자로만 풀린다
+        private static string 비번()
+        {
+            try { return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(Settings.Default.t_pw), null, DataProtectionScope.CurrentUser)); }
+            catch { return ""; }
         }
         // url을 ie창에 보여줌. null이면 ie만 준비(숨김)
         public static void 네비게이트(string url)
@@ -115,7 +122,7 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
             IHTMLElement elem = doc.getElementsByName("loginId").item("loginId", 0);
             elem.setAttribute("value", Settings.Default.t_id, 0);
             IHTMLElement elem2 = doc.getElementsByName("loginPw").item("password", 0);
-            elem2.setAttribute("value", Settings.Default.t_pw, 0);
+            elem2.setAttribute("value", 비번(), 0);
             HTMLDocument HtmlDoc = ie.Document as HTMLDocument;
             IHTMLElement element = HtmlDoc.getElementsByTagName("button").item(Type.Missing, 0);
             들어갔냐 = true;

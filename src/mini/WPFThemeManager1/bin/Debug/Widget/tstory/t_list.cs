@@ -210,17 +210,24 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
 
         async void httpClient(string url, Action func)
         {   //비동기 형태로 url에 있는 xml코드를 불러온다. xml코드는 xe에 담기게 됨.
-            var httpClient = new HttpClient();
-            using (HttpResponseMessage response = await httpClient.GetAsync(url))
+            try
             {
-                if (response.IsSuccessStatusCode)
+                var httpClient = new HttpClient();
+                using (HttpResponseMessage response = await httpClient.GetAsync(url))
                 {
-                    using (Stream content = await response.Content.ReadAsStreamAsync())
+                    if (response.IsSuccessStatusCode)
                     {
-                        xe = XElement.Load(content);
-                        func();
+                        using (Stream content = await response.Content.ReadAsStreamAsync())
+                        {
+                            xe = XElement.Load(content);
+                            func();
+                        }
                     }
                 }
+            }
+            catch (Exception e)
+            {
+                ModernDialog.ShowMessage(e.Message, "티스토리", MessageBoxButton.OK);
             }
         }
 
