@@ -79,7 +79,7 @@ namespace FirstFloor.ModernUI.App.Widget.movie
         }
         private void textDec()
         {
-            if (자막친구들.subTitle == null)
+            if (자막친구들.subTitle == null || 자막친구들.subTitle.FontSize <= 1)
                 return;
 
             자막친구들.subTitle.FontSize = 자막친구들.subTitle.FontSize - 1;

@@ -268,14 +268,14 @@ namespace FirstFloor.ModernUI.App.Widget.movie
 
         void 진행하자()
         {
+            if (readComplete2)  //두번째 자막은 제 줄 수와 시간으로 찾는다
+            {
+                자막친구2.자막친구들텍스트블럭.Text = listSMI2.FindLast(x => x.SYNC_START <= AppState.movieWin.video.Position.TotalMilliseconds)?.CONTEXT;
+            }
             if (smi_index == sync_index) return;
             if (AppState.movieWin.video.Position.TotalMilliseconds >= listSMI1[smi_index].SYNC_START)
             {
                 자막친구1.자막친구들텍스트블럭.Text = listSMI1[smi_index].CONTEXT;
-                if (readComplete2)
-                {
-                    자막친구2.자막친구들텍스트블럭.Text = listSMI2[smi_index].CONTEXT;
-                }
 
 
 
@@ -494,7 +494,9 @@ namespace FirstFloor.ModernUI.App.Widget.movie
             tempString = null;
             tempLines = null;
 
-            싱크맞추기(listsmi);
+            if (listsmi.Count == 0) return;     //SYNC 줄이 하나도 없는 파일
+            if (listsmi == listSMI2) approvedCompletion(listsmi);   //첫째 자막의 싱크와 번호는 건드리지 않는다
+            else 싱크맞추기(listsmi);
         }
 
         void wait()
