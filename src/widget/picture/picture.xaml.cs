@@ -71,7 +71,7 @@ namespace FirstFloor.ModernUI.App.Widget.picture
             try
             {
                 Links = await GetInterestingnessList();
-                return true;
+                return Links.Count > 0;     //틀린 키에는 사진 없는 오류 응답이 온다
             }
             catch { return false; }
         }
@@ -88,7 +88,7 @@ namespace FirstFloor.ModernUI.App.Widget.picture
             timer.Tick += (sender, param) =>
             {
                 num++;
-                if (num >= 490) num = 0;
+                if (num >= 490 || num >= Links.Count) num = 0;
                 myImage.Source = null;
                 showPicture();
             };
@@ -98,14 +98,20 @@ namespace FirstFloor.ModernUI.App.Widget.picture
         }
         async void showPicture()
         {
-            if (num == 0)
+            try
             {
-                Links.Clear();
-                    Links = await GetInterestingnessList();
+                if (num == 0)
+                {
+                        Links = await GetInterestingnessList();     //실패하면 앞 목록이 남는다
+                }
+                myImage.Source = await LoadContentAsync(Links.Select(l => l.Source).Skip(num).First());
+                myImage.BeginAnimation(Image.OpacityProperty, da);
+                picture_name.Text = Links.Select(l => l.DisplayName).Skip(num).First().ToUpper().ToString();
             }
-            myImage.Source = await LoadContentAsync(Links.Select(l => l.Source).Skip(num).First());
-            myImage.BeginAnimation(Image.OpacityProperty, da);
-            picture_name.Text = Links.Select(l => l.DisplayName).Skip(num).First().ToUpper().ToString();
+            catch (Exception e)
+            {
+                picture_name.Text = e.Message;
+            }
         }
         async private Task<LinkCollection> GetInterestingnessList()
         {
@@ -146,7 +152,7 @@ namespace FirstFloor.ModernUI.App.Widget.picture
                         bitmap = null;
                         bitmap = new BitmapImage();
                         bitmap.BeginInit();
-                        bitmap.CacheOption = BitmapCacheOption.None;
+                        bitmap.CacheOption = BitmapCacheOption.OnLoad;    //스트림이 닫히기 전에 읽어 둔다
                         bitmap.StreamSource = stream;
                         bitmap.EndInit();
                         return bitmap;
@@ -159,8 +165,8 @@ namespace FirstFloor.ModernUI.App.Widget.picture
         }
         private void picture_name_MouseRightButtonUp_1(object sender, MouseButtonEventArgs e)
         {
-            url = Links.Select(l => l.Source).Skip(num).First().ToString();
-            System.Diagnostics.Process.Start(url);
+            url = Links.Select(l => l.Source).Skip(num).FirstOrDefault()?.ToString();
+            if (url != null) System.Diagnostics.Process.Start(url);
         }
 
     }

@@ -63,7 +63,8 @@ namespace FirstFloor.ModernUI.App.Widget.string_replacer
             switch (selectedIndex)
             {
                 case 0:
-                    readString(rtext[1]);
+                    if (rtext.Length < 2) OutputBox.Text = "커맨드 : " + commandTexts[selectedIndex];
+                    else readString(rtext[1]);
                     break;
                 default:
                     OutputBox.Text = "준비중";

@@ -74,6 +74,10 @@ namespace FirstFloor.ModernUI.App.Widget.weather
             FirstFloor.ModernUI.App.Properties.Settings fos
                 = FirstFloor.ModernUI.App.Properties.Settings.Default;
             string[] all = { "서울", "강원", "충북", "전남", "전북", "경북", "경남", "제주", "인천", "수원","파주" };
+            //지역날씨추가
+            foreach (string item in all) {
+                곰보.Items.Add(item);
+            }
             for (int i = 0; i < all.Count(); i++) {
                 if (all[i] == fos.weather) 곰보.SelectedIndex = i;
             }
@@ -84,11 +88,6 @@ namespace FirstFloor.ModernUI.App.Widget.weather
             }
             else 동네날씨(fos.weatherLocal);
             전국날씨();
-
-            //지역날씨추가
-            foreach (string item in all) {
-                곰보.Items.Add(item);
-            }
             all = null;
 
             물음표버튼.Click += (s, ee) => 물음표버튼클릭();
@@ -154,17 +153,22 @@ namespace FirstFloor.ModernUI.App.Widget.weather
 
         async void httpClient(string url, Action func)
         {
-            HttpClient httpClient = new HttpClient();
-            using (HttpResponseMessage response = await httpClient.GetAsync(url)) {
-                if (response.IsSuccessStatusCode) {
-                    using (Stream stream = await response.Content.ReadAsStreamAsync()) {
-                        XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
-                        using (XmlReader reader = XmlReader.Create(stream, settings)) {
-                            xe = XElement.Load(reader);
+            try {
+                HttpClient httpClient = new HttpClient();
+                using (HttpResponseMessage response = await httpClient.GetAsync(url)) {
+                    if (response.IsSuccessStatusCode) {
+                        using (Stream stream = await response.Content.ReadAsStreamAsync()) {
+                            XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
+                            using (XmlReader reader = XmlReader.Create(stream, settings)) {
+                                xe = XElement.Load(reader);
+                            }
+                            func();
                         }
-                        func();
                     }
                 }
+            }
+            catch (Exception e) {
+                ModernDialog.ShowMessage(e.Message, "날씨", MessageBoxButton.OK);
             }
         }
 

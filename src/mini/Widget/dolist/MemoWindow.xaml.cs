@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.IO;
@@ -39,8 +40,9 @@ namespace FirstFloor.ModernUI.App.Widget.DoList
             addr = String.Concat(Directory.GetCurrentDirectory(), "/minichat_data/memo_list.txt");
      
 
-            mCont.PreviewMouseLeftButtonDown +=  (param0, param1) => { mCont.Text = ""; };
-            mSubj.PreviewMouseLeftButtonDown +=  (param0, param1) => { mSubj.Text = ""; };
+            //이미 추가한 메모의 글만 지운다
+            mCont.PreviewMouseLeftButtonDown +=  (param0, param1) => { if (memoList.Items.Cast<MemoItem>().Any(m => m.text == mCont.Text)) mCont.Text = ""; };
+            mSubj.PreviewMouseLeftButtonDown +=  (param0, param1) => { if (memoList.Items.Cast<MemoItem>().Any(m => m.title == mSubj.Text)) mSubj.Text = ""; };
 
             readFromFile();
 
@@ -146,17 +148,17 @@ namespace FirstFloor.ModernUI.App.Widget.DoList
 
         private void Button_remove_Click(object sender, RoutedEventArgs e)
         {
-            st.Clear();
+            var 선택 = new List<MemoItem>();
             foreach (MemoItem m in memoList.SelectedItems)
             {
-                st.Add(m.title);
+                선택.Add(m);
             }
 
-            foreach (string s in st)
+            foreach (MemoItem s in 선택)
             {
                 foreach (MemoItem m in memoList.Items)
                 {
-                    if (m.title == s)
+                    if (m == s)
                     {
                         memoList.Items.Remove(m);
                         break;

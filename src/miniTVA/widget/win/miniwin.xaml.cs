@@ -1,4 +1,5 @@
 using FirstFloor.ModernUI.Presentation;
+using FirstFloor.ModernUI.Windows.Controls;
 using HtmlAgilityPack;
 using System;
 using System.Linq;
@@ -385,56 +386,63 @@ namespace FirstFloor.ModernUI.App.Widget.win
                 sb.Length = 0;
                 return;
             }
-            using (var client = new HttpClient())
-            using (var response = await client.GetAsync(str))
+            try
             {
-                if (response.IsSuccessStatusCode)
+                using (var client = new HttpClient())
+                using (var response = await client.GetAsync(str))
                 {
-                    using (Stream stream = await response.Content.ReadAsStreamAsync())
-                    using (StreamReader reader = new StreamReader(stream, enc))
+                    if (response.IsSuccessStatusCode)
                     {
-                        var html = new HtmlDocument();
-                        html.LoadHtml(reader.ReadToEnd());
-                        if (isClass)
+                        using (Stream stream = await response.Content.ReadAsStreamAsync())
+                        using (StreamReader reader = new StreamReader(stream, enc))
                         {
-                            var nodes = html.DocumentNode.SelectNodes(NODE);
-                            if (nodes == null) return;
-                            foreach (var node in nodes)
+                            var html = new HtmlDocument();
+                            html.LoadHtml(reader.ReadToEnd());
+                            if (isClass)
                             {
-                                if (node.HasAttributes)
-                                    if (node.Attributes["class"] != null)
-                                        if (node.Attributes["class"].Value.Contains(id))
-                                        {
-                                            tb.Text = makeStr(node.InnerHtml);
-                                            break;
-                                        }
+                                var nodes = html.DocumentNode.SelectNodes(NODE);
+                                if (nodes == null) return;
+                                foreach (var node in nodes)
+                                {
+                                    if (node.HasAttributes)
+                                        if (node.Attributes["class"] != null)
+                                            if (node.Attributes["class"].Value.Contains(id))
+                                            {
+                                                tb.Text = makeStr(node.InnerHtml);
+                                                break;
+                                            }
+                                }
+                                return;
                             }
-                            return;
-                        }
 
-                        if (NODE != null)
-                        {
-                            foreach (var node in html.DocumentNode.SelectNodes(NODE))
+                            if (NODE != null)
                             {
-                                if (node.Id == id)
+                                foreach (var node in html.DocumentNode.SelectNodes(NODE))
+                                {
+                                    if (node.Id == id)
+                                    {
+                                        tb.Text = makeStr(node.InnerHtml);
+                                        break;
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                var nodes = html.DocumentNode.SelectNodes(id);
+                                if (nodes == null) return;
+                                foreach (var node in nodes)
                                 {
                                     tb.Text = makeStr(node.InnerHtml);
                                     break;
                                 }
                             }
                         }
-                        else
-                        {
-                            var nodes = html.DocumentNode.SelectNodes(id);
-                            if (nodes == null) return;
-                            foreach (var node in nodes)
-                            {
-                                tb.Text = makeStr(node.InnerHtml);
-                                break;
-                            }
-                        }
                     }
                 }
+            }
+            catch (Exception e)
+            {
+                ModernDialog.ShowMessage(e.Message, "기사", MessageBoxButton.OK);
             }
         }
 
@@ -498,26 +506,33 @@ namespace FirstFloor.ModernUI.App.Widget.win
 
         async void hc(string str, bool isClass)
         {
-            using (var client = new HttpClient())
-            using (var response = await client.GetAsync(UrlBox.Text))
+            try
             {
-                if (response.IsSuccessStatusCode)
+                using (var client = new HttpClient())
+                using (var response = await client.GetAsync(UrlBox.Text))
                 {
-                    using (Stream stream = await response.Content.ReadAsStreamAsync())
-                    using (StreamReader reader = new StreamReader(stream, enc))
+                    if (response.IsSuccessStatusCode)
                     {
-                        var html = new HtmlDocument();
-                        html.LoadHtml(reader.ReadToEnd());
-                        foreach (var node in html.DocumentNode.SelectNodes(NODE))
+                        using (Stream stream = await response.Content.ReadAsStreamAsync())
+                        using (StreamReader reader = new StreamReader(stream, enc))
                         {
-                            if (isClass || (!isClass && node.Id == str))
+                            var html = new HtmlDocument();
+                            html.LoadHtml(reader.ReadToEnd());
+                            foreach (var node in html.DocumentNode.SelectNodes(NODE))
                             {
-                                tb.Text = makeStr(node.InnerHtml);
-                                break;
+                                if (isClass || (!isClass && node.Id == str))
+                                {
+                                    tb.Text = makeStr(node.InnerHtml);
+                                    break;
+                                }
                             }
                         }
                     }
                 }
+            }
+            catch (Exception e)
+            {
+                ModernDialog.ShowMessage(e.Message, "기사", MessageBoxButton.OK);
             }
         }
 
