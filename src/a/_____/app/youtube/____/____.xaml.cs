@@ -1,10 +1,13 @@
 using FirstFloor.ModernUI.Windows.Controls;
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using YoutubeExtractor;
 
 namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
 {
@@ -132,7 +135,7 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
             {
                 TreeViewItem parent = (TreeViewItem)temp.Parent;
                 parent.Items.Remove(treeView.SelectedItem);
-                updateTxt(temp.Header.ToString(), false);
+                updateTxt(string.Format("[favor]^{0}^{1}^{2}", temp.Header, parent.Header, temp.Tag), false);
             }
             else                          //상위항목이면
             {
@@ -180,15 +183,17 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
                         writer.WriteLine(line);
                     }
                 }
-                else  //그냥 삭제
+                else  //그냥 삭제: 고른 항목의 줄 하나만
                 {
                     while ((line = reader.ReadLine()) != null)
                     {
-                        string 제목 = line.Split('^')[1];
-
                         if (line.StartsWith("[favor]"))
                         {
-                            if (제목 == item) continue;
+                            if (line == item)
+                            {
+                                item = null;
+                                continue;
+                            }
                         }
 
                         writer.WriteLine(line);
@@ -212,7 +217,7 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
                     if (writeCategory(새분류텍스트박스.Text)) AddFavorite(CategoryChoice.새분류생성);
         }
 
-        private void 다운로드클릭(object sender, RoutedEventArgs e)
+        private async void 다운로드클릭(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -224,12 +229,14 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
                         if (AppState.파일다운 == null)
                         {
                             AppState.파일다운 = new Server.Download();
+                            string 다운주소 = await getDownURL(temp.Tag.ToString());
                             AppState.SB.AppendFormat("{0}{1}", Directory.GetCurrentDirectory(), "/Youtube/");
                             if (!Directory.Exists(AppState.SB.ToString()))
                             {
                                 Directory.CreateDirectory(AppState.SB.ToString());
                             }
                             string str = temp.Header.ToString();
+                            foreach (char c in System.IO.Path.GetInvalidFileNameChars()) str = str.Replace(c, '_');
                             if (str.Length > 15)
                             {
                                 AppState.SB.AppendFormat("{0}{1}", str.Substring(0, 15), ".mp4");
@@ -238,19 +245,25 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
                             {
                                 AppState.SB.AppendFormat("{0}{1}", str, ".mp4");
                             }
-                            AppState.파일다운.다운받자(getDownURL(), AppState.SB.ToString(), 다운로드);
+                            AppState.파일다운.다운받자(다운주소, AppState.SB.ToString(), 다운로드);
                             AppState.SB.Length = 0;
                         }
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                AppState.SB.Length = 0;
+                AppState.파일다운 = null;
+                ModernDialog.ShowMessage(ex.Message, "다운로드", MessageBoxButton.OK);
+            }
         }
 
-        private string getDownURL()
+        private async Task<string> getDownURL(string 주소)
         {
-            int resolution = AppState.유투브메인.해상도.SelectedIndex;
-            return AppState.유투브메인.Linfo[resolution].Url;
+            var videos = await DownloadUrlResolver.GetDownloadUrlsAsync("http://www.youtube.com/watch?v=" + 주소);
+            return videos.Where(v => v.AudioType != AudioType.Unknown && v.VideoType == VideoType.Mp4)
+                .OrderByDescending(v => v.Resolution).First().DownloadUrl;
         }
 
         private bool isValidated(object sender)
@@ -299,7 +312,7 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
             {
                 if (item.Contains("v="))
                 {
-                    긴주소 = item.Replace("v=", "");
+                    긴주소 = item.Substring(item.IndexOf("v=") + 2);
                     break;
                 }
             }
@@ -378,6 +391,7 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
 
         private bool writeCategory(string category)
         {
+            if (!isValidCategory(category)) return true;   //이미 있는 분류는 다시 적지 않는다
             using (FileStream fs = new FileStream(Str.카테고리파일, FileMode.Append, FileAccess.Write, FileShare.Read))
             using (StreamWriter writer = new StreamWriter(fs))
                 writer.WriteLine("[category]" + "^" + category);
