@@ -175,6 +175,7 @@ namespace FirstFloor.ModernUI.App.Youtube
                 this.dragCanvas.Children.Add(control);
                 control.num = i;
             }
+            즐겨찾기인덱스 = 0;
             tooltip(0);
             closePbar();
         }
@@ -217,9 +218,7 @@ namespace FirstFloor.ModernUI.App.Youtube
 
                 AppState.movieWin.video.Stop();
 
-                AppState.SB.AppendFormat("http://www.youtube.com/watch?v={0}", 주소);
-
-                var SO = await DownloadUrlResolver.GetDownloadUrlsAsync(AppState.SB.ToString());
+                var SO = await DownloadUrlResolver.GetDownloadUrlsAsync(MySB("http://www.youtube.com/watch?v={0}", 주소));
 
                 var highestQualityVideo = SO
                     .Cast<VideoInfo>()
@@ -287,6 +286,7 @@ namespace FirstFloor.ModernUI.App.Youtube
 
         void 채널탐색(channal c)
         {
+            if (infos == null || infos.Count < 1) return;
             if (c == channal.탐색)
             {
                 Num.스타트인덱스 = 1;
@@ -377,7 +377,7 @@ namespace FirstFloor.ModernUI.App.Youtube
         void 즐겨찾기버튼클릭()
         {
             if (!accessComplte) return;
-            if (infos.Count() < 1) return;
+            if (infos == null || infos.Count() < 1) return;
             var 즐 = new Youtube.즐겨찾기.카테고리(infos[즐겨찾기인덱스].title, infos[즐겨찾기인덱스].video);
             즐.Show();
         }
@@ -478,7 +478,7 @@ namespace FirstFloor.ModernUI.App.Youtube
                              }
                              break;
                     default :
-                             Num.스타트인덱스 = infos.Count * int.Parse(pageNum);
+                             Num.스타트인덱스 = Num.몇개 * (int.Parse(pageNum) - 1) + 1;
                              break;
                 }
                 찾기();
@@ -523,9 +523,16 @@ namespace FirstFloor.ModernUI.App.Youtube
             }
             Settings.Default.YoutubeText = this.검색박스.Text;
 
-            this.infos = await LoadVideosKey(this.검색박스.Text);
-            this.캔바스에썸네일등장(this.infos);
-            this.startPageNum();
+            try
+            {
+                this.infos = await LoadVideosKey(this.검색박스.Text);
+                this.캔바스에썸네일등장(this.infos);
+                this.startPageNum();
+            }
+            catch (Exception e)
+            {
+                ModernDialog.ShowMessage(e.Message, "유투브 검색", MessageBoxButton.OK);
+            }
         }
 
         public bool CheckingSpecialText(string txt)
@@ -636,7 +643,7 @@ namespace FirstFloor.ModernUI.App.Youtube
             {
                 accessComplte = false;
             }
-            return null;
+            return infos;
         }
 
         private string GetAttributeFromGroup(SyndicationElementExtensionCollection seec, string elementName, string attributeName)
