@@ -80,10 +80,10 @@ namespace FirstFloor.ModernUI.App.Widget
         #region 폴더이름변경 - 이벤트 핸들러, ReName()
         private void MenuItem_add_folder_Click(object sender, RoutedEventArgs e) { AddSubTree(); }
         private void MenuItem_delete_Click(object sender, RoutedEventArgs e) { Delete(); }
-        private void MenuItem_delete_real_Click(object sender, RoutedEventArgs e) //루트나 서브노드에서만 동작- 파일의 실제삭제
+        private void MenuItem_delete_real_Click(object sender, RoutedEventArgs e) //루트 아래의 서브노드와 파일에서만 동작- 파일의 실제삭제
         {
             //파일이 있는경우, 해당하는 파일, 없는 노드인 경우, tag에 지정된 디렉토리 삭제
-            if(selectedParent != null)
+            if (selectedChild.Parent is TreeViewItem)   //루트에는 파일도 폴더경로도 없다
             {
                 string filepath;
                 if (!selectedChild.HasItems) //파일이 있는경우
@@ -93,8 +93,8 @@ namespace FirstFloor.ModernUI.App.Widget
                 }
                 else  //노드인경우
                 {
-                    filepath = selectedParent.Tag.ToString();
-                    if(System.IO.Directory.Exists(filepath)) System.IO.Directory.Delete(filepath);
+                    filepath = selectedChild.Tag.ToString();   //폴더경로는 노드 자신의 tag에 있다
+                    if(System.IO.Directory.Exists(filepath)) System.IO.Directory.Delete(filepath, true);   //안의 파일까지 지운다
                 }
             }
             
@@ -342,9 +342,11 @@ namespace FirstFloor.ModernUI.App.Widget
                         {
                             tvi.Header = header.Replace(resText, repText);
                             string current = tvi.Tag.ToString();
-                            string changed = current.Replace(resText, repText);
+                            string changed = Path.Combine(Path.GetDirectoryName(current), tvi.Header.ToString());   //폴더 자신의 이름만 바꾼다
                             tvi.Tag = changed;
                             System.IO.Directory.Move(current, changed);
+                            foreach (TreeViewItem tv in tvi.Items) tv.Tag = tvi.Header;   //파일의 tag는 폴더이름
+                            if (opt주소 == current + @"\myopinion.txt") opt주소 = changed + @"\myopinion.txt";   //열린 기록파일도 폴더를 따라간다
                         }
                     }
                 }
@@ -458,11 +460,13 @@ namespace FirstFloor.ModernUI.App.Widget
                 {
                     //리스트 textfile 갱신하기
                     string oriDir = selectedChild.Tag.ToString();
-                    string repDir = oriDir.Replace(current, dialog.ResponseText);
-                    replaceSubNodeLine(current, dialog.ResponseText);
+                    string repDir = Path.Combine(Path.GetDirectoryName(oriDir), dialog.ResponseText);   //폴더 자신의 이름만 바꾼다
                     System.IO.Directory.Move(oriDir, repDir);
+                    replaceSubNodeLine(current, dialog.ResponseText);
                     selectedChild.Tag = repDir;
                     selectedChild.Header = dialog.ResponseText;
+                    foreach (TreeViewItem tv in selectedChild.Items) tv.Tag = dialog.ResponseText;   //파일의 tag는 폴더이름
+                    if (opt주소 == oriDir + @"\myopinion.txt") opt주소 = repDir + @"\myopinion.txt";   //열린 기록파일도 폴더를 따라간다
                 }
                 else if(노드==NodeKind.처음0 || 노드==NodeKind.처음1)
                 {
@@ -478,11 +482,11 @@ namespace FirstFloor.ModernUI.App.Widget
                     string target = musicSB.AppendFormat("[list]^{0}^{1}^{2}", selectedChild.Uid, selectedChild.Tag, current).ToString();
                     musicSB.Length = 0;
                     string replace = musicSB.AppendFormat("[list]^{0}^{1}^{2}", selectedChild.Uid, selectedChild.Tag, dialog.ResponseText).ToString();
-                    replaceSingleline(target, replace);
 
                     string ori = selectedParent.Tag + @"\" + current;
                     string rep = selectedParent.Tag + @"\" + dialog.ResponseText;
                     System.IO.File.Move(ori, rep);//리스트명을 메모 목록에서도 변경하기
+                    replaceSingleline(target, replace);
                     selectedChild.Header = dialog.ResponseText;
                     replaceParatxt(current, dialog.ResponseText);
                 }
@@ -513,7 +517,11 @@ namespace FirstFloor.ModernUI.App.Widget
                         continue;
                     if (!line.StartsWith("[ro"))
                         if (array[2] == node)
-                            line = line.Replace(node, replace);
+                        {
+                            array[2] = replace;
+                            if (line.StartsWith("[su")) array[3] = Path.Combine(Path.GetDirectoryName(array[3]), replace);    //[sub]는 폴더경로의 마지막 이름도 바꾼다
+                            line = string.Join("^", array);
+                        }
                     sw.WriteLine(line);
                 }
             }
@@ -537,7 +545,7 @@ namespace FirstFloor.ModernUI.App.Widget
                         if (array[1] == root && array[2].Contains(node))
                         {
                             array[2] = array[2].Replace(node, replace);
-                            if (line.StartsWith("[su")) array[3] = array[3].Replace(node, replace);    //[sub]는 폴더경로도 바꾼다
+                            if (line.StartsWith("[su")) array[3] = Path.Combine(Path.GetDirectoryName(array[3]), array[2]);    //[sub]는 폴더경로의 마지막 이름도 바꾼다
                             line = string.Join("^", array);
                             isFound = true;
                         }
@@ -1326,13 +1334,14 @@ namespace FirstFloor.ModernUI.App.Widget
         }
         async void httpClient(bool isBitmap,Action func)
         {
+            string url = AppState.SB.ToString();
+            AppState.SB.Length = 0;   //요청이 실패해도 공유 주소 버퍼는 비워 둔다
             try
             {
                 using (var client = new HttpClient())
                 using (HttpResponseMessage response =
-                    await client.GetAsync(AppState.SB.ToString()))
+                    await client.GetAsync(url))
                 {
-                    AppState.SB.Length = 0;
                     if (response.IsSuccessStatusCode)
                     {
                         using (stream = await response.Content.ReadAsStreamAsync())
@@ -1343,9 +1352,16 @@ namespace FirstFloor.ModernUI.App.Widget
                                 func();
                         }
                     }
+                    else
+                    {
+                        ModernDialog.ShowMessage("가수 정보를 받지 못했습니다. (" + (int)response.StatusCode + ")", "가수 정보", MessageBoxButton.OK);
+                    }
                 }
             }
-            catch { }
+            catch (Exception e)
+            {
+                ModernDialog.ShowMessage(e.Message, "가수 정보", MessageBoxButton.OK);
+            }
         }
         void makeImgSource()
         {
@@ -1639,7 +1655,16 @@ namespace FirstFloor.ModernUI.App.Widget
             string path = getFullPath(null, selectedChild);
             if (path != null)
             {
-                FileStream file2 = new FileStream(path, FileMode.Open, FileAccess.Write, FileShare.ReadWrite);
+                FileStream file2 = new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+                byte[] tag = new byte[3];
+                file2.Seek(-128, SeekOrigin.End);
+                file2.Read(tag, 0, 3);
+                if (System.Text.Encoding.Default.GetString(tag) != "TAG")   //ID3v1 태그가 없으면 음악 뒤에 128바이트 태그를 새로 붙인다
+                {
+                    file2.SetLength(file2.Length + 128);
+                    file2.Seek(-128, SeekOrigin.End);
+                    file2.Write(System.Text.Encoding.Default.GetBytes("TAG"), 0, 3);
+                }
                 file2.Seek(-125, SeekOrigin.End);
                 byte[] title = System.Text.Encoding.Default.GetBytes(타이틀.Text);
                 Array.Resize(ref title, 30);   //고정 길이, 남는 자리는 0
