@@ -22,9 +22,9 @@ using FirstFloor.ModernUI.App.Widget.picture;
 namespace FirstFloor.ModernUI.App
 {
     /// <summary>
-    /// Interaction logic for MainWindow.xaml
+    /// 메인.xaml의 페이지
     /// </summary>
-    public partial class MainWindow : ModernWindow
+    public partial class 메인 : ModernWindow
     {
         public static WidgetPage 위젯 = new WidgetPage();
 

@@ -24,7 +24,7 @@ namespace FirstFloor.ModernUI.App
     /// <summary>
     /// 메인.xaml에 대한 상호 작용 논리
     /// </summary>
-    public partial class 메인 : ModernWindow2
+    public partial class 메인 : ModernWindow
     {
         #region AppBar
         private const int ABM_NEW = 0;

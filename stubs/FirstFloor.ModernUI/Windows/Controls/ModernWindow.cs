@@ -44,8 +44,4 @@ namespace FirstFloor.ModernUI.Windows.Controls
             set { SetValue(ContentSourceProperty, value); }
         }
     }
-
-    public class ModernWindow2 : ModernWindow
-    {
-    }
 }
