@@ -87,7 +87,7 @@ namespace FirstFloor.ModernUI.App
 
                 // Fill out the Struct with our new settings for a new AppBar
                 abd.uCallbackMessage = uCallBack;
-                uint ret = SHAppBarMessage((int)ABM_NEW, ref abd);
+                SHAppBarMessage(ABM_NEW, ref abd);
 
                 // Mark the flag 
                 fBarRegistered = true;
@@ -110,7 +110,7 @@ namespace FirstFloor.ModernUI.App
                 if (fBarRegistered)
                 {
                     // if we're registered with Windows remove the registration
-                    SHAppBarMessage((int)ABM_REMOVE, ref abd);
+                    SHAppBarMessage(ABM_REMOVE, ref abd);
                     fBarRegistered = false;
                 }
 
@@ -134,7 +134,7 @@ namespace FirstFloor.ModernUI.App
                 abd.rc.top = 0; // Full Height
                 abd.rc.bottom = (int)Num.pscreenHeight; // Full Height
 
-                if (abd.uEdge == 0)
+                if (abd.uEdge == ABE_LEFT)
                 {
                     abd.rc.left = 0; // Set the bounds Width
                     abd.rc.right = (int)this.ActualWidth; // Set the bounds Width
@@ -146,8 +146,8 @@ namespace FirstFloor.ModernUI.App
                 }
 
                 // obtain our position from the OS
-                SHAppBarMessage((int)ABM_QUERYPOS, ref abd);
-                SHAppBarMessage((int)ABM_SETPOS, ref abd);
+                SHAppBarMessage(ABM_QUERYPOS, ref abd);
+                SHAppBarMessage(ABM_SETPOS, ref abd);
                 MoveWindow(abd.hWnd, abd.rc.left, abd.rc.top, abd.rc.right - abd.rc.left, abd.rc.bottom - abd.rc.top, true);
                 Void.위젯위치안으로();
             }
@@ -181,7 +181,7 @@ namespace FirstFloor.ModernUI.App
             this.Top = 0;
             this.Height = SystemParameters.WorkArea.Height;
 
-            if (edge == 0)
+            if (edge == ABE_LEFT)
                 this.Left = 0;
             else
                 this.Left = Num.pscreenWidth - this.Width;
@@ -266,8 +266,6 @@ namespace FirstFloor.ModernUI.App
             }
 
             AppState.미디어 = MyMedia;
-            ran = null;
-            musicPath = null;
                         
             return false;
         }
@@ -292,8 +290,8 @@ namespace FirstFloor.ModernUI.App
                         break;
 
                 case Key.F1:
-                        Alert sss = new Alert("단축키입니다", false, null);
-                        sss.Show();
+                        Alert 도움말 = new Alert("단축키입니다", false, null);
+                        도움말.Show();
                         break;
             }
         }
@@ -476,8 +474,8 @@ namespace FirstFloor.ModernUI.App
 
         private void CalculateHorizontalEdge()
         {
-            if ((Num.pscreenWidth / 2) > this.Left) Settings.Default.uEdge = 0;
-            else Settings.Default.uEdge = 2;
+            if ((Num.pscreenWidth / 2) > this.Left) Settings.Default.uEdge = ABE_LEFT;
+            else Settings.Default.uEdge = ABE_RIGHT;
         }
 
         protected override void OnSourceInitialized(EventArgs e)
@@ -491,7 +489,7 @@ namespace FirstFloor.ModernUI.App
             RegisterBar();
         }
 
-        private void 메인프레임_SizeChanged_1(object sender, SizeChangedEventArgs e)
+        private void 메인프레임_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             Void.mainWidth = this.Width;
             Num.waWidth = SystemParameters.WorkArea.Width;

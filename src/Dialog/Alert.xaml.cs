@@ -82,7 +82,7 @@ namespace FirstFloor.ModernUI.App.Dialog
 
             Height = Num.pscreenHeight;
             Top = 0;
-            tb.PreviewMouseLeftButtonUp += (param0, param1) =>
+            tb.PreviewMouseLeftButtonUp += (s, e) =>
             {
                 tb.Text = "";
             };
@@ -102,7 +102,7 @@ namespace FirstFloor.ModernUI.App.Dialog
                             case "url":
                                 if (tb.Text.Split('/').Length < 3) break;
                                 AppState.미디어.Source = new Uri(tb.Text.Substring(tb.Text.IndexOf("/url/") + 5), UriKind.Absolute);
-                                AppState.미디어.MediaOpened += (param0, param1) =>
+                                AppState.미디어.MediaOpened += (s, args) =>
                                 {
                                     AppState.미디어.Play();
                                 };

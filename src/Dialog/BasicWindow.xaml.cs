@@ -75,7 +75,7 @@ namespace FirstFloor.ModernUI.App.Dialog
                 this.익스팬더선택.Children.Add(rd);
                 rd.Foreground = (Brush)this.FindResource("Accent");
 
-                rd.Checked += (param0, param1) =>
+                rd.Checked += (s, e) =>
                 {
                     this.Header = item.Header.ToString();
                 };
@@ -96,7 +96,7 @@ namespace FirstFloor.ModernUI.App.Dialog
                 버튼.Content = "노드 선택";
             }
 
-            bool a = false;
+            bool 선택됨 = false;
             foreach (var sub in mainNode)
             {
                 RadioButton rd = new RadioButton();
@@ -106,23 +106,23 @@ namespace FirstFloor.ModernUI.App.Dialog
                 this.익스팬더선택.Children.Add(rd);
                 rd.Foreground = (Brush)this.FindResource("Accent");
 
-                rd.Checked += (param0, param1) =>
+                rd.Checked += (s, e) =>
                 {
                     this.Header = sub.Header.ToString();
                     this.txtBox.Text = sub.Uid;
                 };
 
-                if (a == false)
+                if (선택됨 == false)
                 {
                     if (uid == null)
                     {
                         rd.IsChecked = true;
-                        a = true;
+                        선택됨 = true;
                     }
                     else if (sub.Header.ToString() == uid)
                     {
                         rd.IsChecked = true;
-                        a = true;
+                        선택됨 = true;
                     }
                 }
             }
@@ -171,14 +171,14 @@ namespace FirstFloor.ModernUI.App.Dialog
             ResponseText = null;
             this.Close();
         }
-        private void txtBox_KeyDown_1(object sender, KeyEventArgs e)
+        private void txtBox_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key != Key.Return) return;
             this.DialogResult = true;
             this.Close();
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void 버튼_Click(object sender, RoutedEventArgs e)
         {
             this.DialogResult = true;
         }
