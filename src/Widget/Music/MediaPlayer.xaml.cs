@@ -1219,7 +1219,7 @@ namespace FirstFloor.ModernUI.App.Widget
             else if (through) through = false;
 
             timer.Stop();
-            플레이어.Stop();                        // 필요한 연결//
+            플레이어.Stop();
 
             if (isPrev)
             {
@@ -1250,19 +1250,19 @@ namespace FirstFloor.ModernUI.App.Widget
                 if (selectedParent == null) return;
                 if (selectedChild.HasItems) return;
                 selectedChild = selectedParent.Items[i] as TreeViewItem;
-                selectedChild.IsSelected = true;   // 연결필요//
+                selectedChild.IsSelected = true;
                 MyOpt_read();
                 string path = getFullPath(null, selectedChild);
                 if (System.IO.File.Exists(path) == true)
                 {
-                    플레이어.Source = new Uri(path, UriKind.Absolute);            // 필요한 연결//
-                    timer.Start();                                                          // 필요한 연결//
+                    플레이어.Source = new Uri(path, UriKind.Absolute);
+                    timer.Start();
                     durationNum = 0;
                     getDuration();
                     getInfo(path);
                     플레이어.Play();
                     volumeUp();
-                    isPlaying = true;			                                            // 필요한 연결//
+                    isPlaying = true;
                 }
                 else
                 {
