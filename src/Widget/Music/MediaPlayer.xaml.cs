@@ -409,7 +409,7 @@ namespace FirstFloor.ModernUI.App.Widget
             if (i == 0) mode = FileMode.Create;
             else mode = FileMode.Append;
             using (FileStream fs = new FileStream(path, mode, FileAccess.Write, FileShare.Read))
-            using (StreamWriter sw = new StreamWriter(fs as Stream))
+            using (StreamWriter sw = new StreamWriter(fs))
             {
                 string header = tvi.Header.ToString();
                 string tempHeader = header.Replace(" ","");
@@ -727,7 +727,7 @@ namespace FirstFloor.ModernUI.App.Widget
                 mainTree.Items.Add(tviroot);
                 ListmainTreeNode.Add(tviroot);
                 using (FileStream fs = new FileStream(주소, FileMode.Append, FileAccess.Write, FileShare.Read))
-                using (StreamWriter sw = new StreamWriter(fs as Stream))
+                using (StreamWriter sw = new StreamWriter(fs))
                 {
                     musicSB.AppendFormat("[root]^{0}^{1}", uid, dialog.ResponseText);
                     sw.WriteLine(musicSB);
@@ -792,7 +792,7 @@ namespace FirstFloor.ModernUI.App.Widget
         void addItems(string lastFolderName, string header, string directory)
         {
             using (FileStream fs = new FileStream(주소, FileMode.Append, FileAccess.Write, FileShare.Read))
-            using (StreamWriter sw = new StreamWriter(fs as Stream))
+            using (StreamWriter sw = new StreamWriter(fs))
             {
                 bool isFind = false;
                 TreeViewItem fromTVI = null;
@@ -1084,7 +1084,7 @@ namespace FirstFloor.ModernUI.App.Widget
         public static void MyOpt_writeFile_from_list()
         {
             using (FileStream fs = new FileStream(opt주소, FileMode.Create, FileAccess.Write, FileShare.Read))
-            using (StreamWriter sw = new StreamWriter(fs as Stream))
+            using (StreamWriter sw = new StreamWriter(fs))
             {
                 foreach (string str in MyOptPara)
                 {
