@@ -1165,13 +1165,11 @@ namespace FirstFloor.ModernUI.App.Widget
                 else
                 {
                     byte temp = 0x00;
-                    TreeViewItem tempTVI;
                     if (isNext)
                     {
                         foreach (TreeViewItem tvi in ListSubTrees)
                         {
-                            tempTVI = tvi;
-                            if (tempTVI == selectedParent)
+                            if (tvi == selectedParent)
                             {
                                 if (temp + 1 <= count) selectedParent = ListSubTrees[temp + 1];
                                 else selectedParent = ListSubTrees[0];
@@ -1185,8 +1183,7 @@ namespace FirstFloor.ModernUI.App.Widget
                     {
                         foreach (TreeViewItem tvi in ListSubTrees)
                         {
-                            tempTVI = tvi;
-                            if (tempTVI == selectedParent)
+                            if (tvi == selectedParent)
                             {
                                 if (temp - 1 >= 0) selectedParent = ListSubTrees[temp - 1];
                                 else selectedParent = selectedParent = ListSubTrees[count];
@@ -1418,7 +1415,6 @@ namespace FirstFloor.ModernUI.App.Widget
                 await Task.Run(doSomething);
                 description.BBCode = Msb.ToString();
                 Msb.Length = 0;
-                tempString = null;
             }
         }
 
@@ -1640,7 +1636,7 @@ namespace FirstFloor.ModernUI.App.Widget
         }
         void sendMessage(string ms, string sj)
         {
-            MessageBoxResult result = ModernDialog.ShowMessage(ms, sj, MessageBoxButton.OK);
+            ModernDialog.ShowMessage(ms, sj, MessageBoxButton.OK);
             return;
         }
         private async void info_Update_Click(object sender, RoutedEventArgs e)
