@@ -1113,7 +1113,7 @@ namespace FirstFloor.ModernUI.App.Widget
             플레이어.MediaEnded += (s, a) => 플레이어_MediaEnded(false);
             volumTimer = new DispatcherTimer();
             volumTimer.Interval = TimeSpan.FromSeconds(1);
-            volumTimer.Tick += v;
+            volumTimer.Tick += volumTimer_Tick;
             if (타임라인.Value != 0)
             {
                 플레이어.Position = TimeSpan.FromSeconds(타임라인.Value);
@@ -1609,7 +1609,7 @@ namespace FirstFloor.ModernUI.App.Widget
         }
         bool isVolumeUp;
 
-        void v(object sender, EventArgs e)
+        void volumTimer_Tick(object sender, EventArgs e)
         {
             if (isVolumeUp)
             {
