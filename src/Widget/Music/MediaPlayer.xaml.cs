@@ -1288,20 +1288,20 @@ namespace FirstFloor.ModernUI.App.Widget
             // 태그 정보 읽기
             if (checkTAG)
             {
-                string text = System.Text.Encoding.Default.GetString(byteRead, 33, 30).Replace("\0", "");
+                string tagArtist = System.Text.Encoding.Default.GetString(byteRead, 33, 30).Replace("\0", "");
                 타이틀.Text = System.Text.Encoding.Default.GetString(byteRead, 3, 30).Replace("\0", "");
                 앨범.Text = System.Text.Encoding.Default.GetString(byteRead, 63, 30).Replace("\0", "");
                 년도.Text = System.Text.Encoding.Default.GetString(byteRead, 93, 4).Replace("\0", "");
                 장르.Text = System.Text.Encoding.Default.GetString(byteRead, 127, 1).Replace("\0", "");
-                if (text==artist)
+                if (tagArtist==artist)
                 {
                     fs.Flush();
                     fs.Close();
                     return;
                 }
 
-                artist = text;
-                가수명.Text = text;
+                artist = tagArtist;
+                가수명.Text = tagArtist;
                 AppState.SB.AppendFormat(@"http://ws.audioscrobbler.com/2.0/?method=artist.getinfo&artist={0}&api_key=YOUR_LASTFM_API_KEY", artist).Replace(" ", "+");
             }
             fs.Flush();
@@ -1651,38 +1651,38 @@ namespace FirstFloor.ModernUI.App.Widget
             string path = getFullPath(null, selectedChild);
             if (path != null)
             {
-                FileStream file2 = new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+                FileStream file = new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
                 byte[] tag = new byte[3];
-                file2.Seek(-128, SeekOrigin.End);
-                file2.Read(tag, 0, 3);
+                file.Seek(-128, SeekOrigin.End);
+                file.Read(tag, 0, 3);
                 if (System.Text.Encoding.Default.GetString(tag) != "TAG")   //ID3v1 태그가 없으면 음악 뒤에 128바이트 태그를 새로 붙인다
                 {
-                    file2.SetLength(file2.Length + 128);
-                    file2.Seek(-128, SeekOrigin.End);
-                    file2.Write(System.Text.Encoding.Default.GetBytes("TAG"), 0, 3);
+                    file.SetLength(file.Length + 128);
+                    file.Seek(-128, SeekOrigin.End);
+                    file.Write(System.Text.Encoding.Default.GetBytes("TAG"), 0, 3);
                 }
-                file2.Seek(-125, SeekOrigin.End);
+                file.Seek(-125, SeekOrigin.End);
                 byte[] title = System.Text.Encoding.Default.GetBytes(타이틀.Text);
                 Array.Resize(ref title, 30);   //고정 길이, 남는 자리는 0
-                file2.Write(title, 0, title.Length);
-                file2.Seek(-95, SeekOrigin.End);
+                file.Write(title, 0, title.Length);
+                file.Seek(-95, SeekOrigin.End);
                 byte[] artist = System.Text.Encoding.Default.GetBytes(가수명.Text);
                 Array.Resize(ref artist, 30);   //고정 길이, 남는 자리는 0
-                file2.Write(artist, 0, artist.Length);
-                file2.Seek(-65, SeekOrigin.End);
+                file.Write(artist, 0, artist.Length);
+                file.Seek(-65, SeekOrigin.End);
                 byte[] album = System.Text.Encoding.Default.GetBytes(앨범.Text);
                 Array.Resize(ref album, 30);   //고정 길이, 남는 자리는 0
-                file2.Write(album, 0, album.Length);
-                file2.Seek(-35, SeekOrigin.End);
+                file.Write(album, 0, album.Length);
+                file.Seek(-35, SeekOrigin.End);
                 byte[] year = System.Text.Encoding.Default.GetBytes(년도.Text);
                 Array.Resize(ref year, 4);   //고정 길이, 남는 자리는 0
-                file2.Write(year, 0, year.Length);
+                file.Write(year, 0, year.Length);
                 byte[] genre = System.Text.Encoding.Default.GetBytes(장르.Text);
                 Array.Resize(ref genre, 1);   //고정 길이, 남는 자리는 0
-                file2.Seek(-1, SeekOrigin.End);
-                file2.Write(genre, 0, genre.Length);
-                file2.Flush();
-                file2.Close();
+                file.Seek(-1, SeekOrigin.End);
+                file.Write(genre, 0, genre.Length);
+                file.Flush();
+                file.Close();
                 플레이어.Source = new Uri(path, UriKind.Absolute);
                 await Task.Delay(1000);
                 hasTimeSpan(tl);
