@@ -409,7 +409,7 @@ namespace FirstFloor.ModernUI.App.Widget
             if (i == 0) mode = FileMode.Create;
             else mode = FileMode.Append;
             using (FileStream fs = new FileStream(path, mode, FileAccess.Write, FileShare.Read))
-            using (StreamWriter sw = new StreamWriter(fs as Stream))
+            using (StreamWriter sw = new StreamWriter(fs))
             {
                 string header = tvi.Header.ToString();
                 string tempHeader = header.Replace(" ","");
@@ -727,7 +727,7 @@ namespace FirstFloor.ModernUI.App.Widget
                 mainTree.Items.Add(tviroot);
                 ListmainTreeNode.Add(tviroot);
                 using (FileStream fs = new FileStream(주소, FileMode.Append, FileAccess.Write, FileShare.Read))
-                using (StreamWriter sw = new StreamWriter(fs as Stream))
+                using (StreamWriter sw = new StreamWriter(fs))
                 {
                     musicSB.AppendFormat("[root]^{0}^{1}", uid, dialog.ResponseText);
                     sw.WriteLine(musicSB);
@@ -792,7 +792,7 @@ namespace FirstFloor.ModernUI.App.Widget
         void addItems(string lastFolderName, string header, string directory)
         {
             using (FileStream fs = new FileStream(주소, FileMode.Append, FileAccess.Write, FileShare.Read))
-            using (StreamWriter sw = new StreamWriter(fs as Stream))
+            using (StreamWriter sw = new StreamWriter(fs))
             {
                 bool isFind = false;
                 TreeViewItem fromTVI = null;
@@ -1084,7 +1084,7 @@ namespace FirstFloor.ModernUI.App.Widget
         public static void MyOpt_writeFile_from_list()
         {
             using (FileStream fs = new FileStream(opt주소, FileMode.Create, FileAccess.Write, FileShare.Read))
-            using (StreamWriter sw = new StreamWriter(fs as Stream))
+            using (StreamWriter sw = new StreamWriter(fs))
             {
                 foreach (string str in MyOptPara)
                 {
@@ -1113,7 +1113,7 @@ namespace FirstFloor.ModernUI.App.Widget
             플레이어.MediaEnded += (s, a) => 플레이어_MediaEnded(false);
             volumTimer = new DispatcherTimer();
             volumTimer.Interval = TimeSpan.FromSeconds(1);
-            volumTimer.Tick += v;
+            volumTimer.Tick += volumTimer_Tick;
             if (타임라인.Value != 0)
             {
                 플레이어.Position = TimeSpan.FromSeconds(타임라인.Value);
@@ -1165,13 +1165,11 @@ namespace FirstFloor.ModernUI.App.Widget
                 else
                 {
                     byte temp = 0x00;
-                    TreeViewItem tempTVI;
                     if (isNext)
                     {
                         foreach (TreeViewItem tvi in ListSubTrees)
                         {
-                            tempTVI = tvi;
-                            if (tempTVI == selectedParent)
+                            if (tvi == selectedParent)
                             {
                                 if (temp + 1 <= count) selectedParent = ListSubTrees[temp + 1];
                                 else selectedParent = ListSubTrees[0];
@@ -1185,8 +1183,7 @@ namespace FirstFloor.ModernUI.App.Widget
                     {
                         foreach (TreeViewItem tvi in ListSubTrees)
                         {
-                            tempTVI = tvi;
-                            if (tempTVI == selectedParent)
+                            if (tvi == selectedParent)
                             {
                                 if (temp - 1 >= 0) selectedParent = ListSubTrees[temp - 1];
                                 else selectedParent = selectedParent = ListSubTrees[count];
@@ -1219,7 +1216,7 @@ namespace FirstFloor.ModernUI.App.Widget
             else if (through) through = false;
 
             timer.Stop();
-            플레이어.Stop();                        // 필요한 연결//
+            플레이어.Stop();
 
             if (isPrev)
             {
@@ -1250,19 +1247,19 @@ namespace FirstFloor.ModernUI.App.Widget
                 if (selectedParent == null) return;
                 if (selectedChild.HasItems) return;
                 selectedChild = selectedParent.Items[i] as TreeViewItem;
-                selectedChild.IsSelected = true;   // 연결필요//
+                selectedChild.IsSelected = true;
                 MyOpt_read();
                 string path = getFullPath(null, selectedChild);
                 if (System.IO.File.Exists(path) == true)
                 {
-                    플레이어.Source = new Uri(path, UriKind.Absolute);            // 필요한 연결//
-                    timer.Start();                                                          // 필요한 연결//
+                    플레이어.Source = new Uri(path, UriKind.Absolute);
+                    timer.Start();
                     durationNum = 0;
                     getDuration();
                     getInfo(path);
                     플레이어.Play();
                     volumeUp();
-                    isPlaying = true;			                                            // 필요한 연결//
+                    isPlaying = true;
                 }
                 else
                 {
@@ -1291,20 +1288,20 @@ namespace FirstFloor.ModernUI.App.Widget
             // 태그 정보 읽기
             if (checkTAG)
             {
-                string text = System.Text.Encoding.Default.GetString(byteRead, 33, 30).Replace("\0", "");
+                string tagArtist = System.Text.Encoding.Default.GetString(byteRead, 33, 30).Replace("\0", "");
                 타이틀.Text = System.Text.Encoding.Default.GetString(byteRead, 3, 30).Replace("\0", "");
                 앨범.Text = System.Text.Encoding.Default.GetString(byteRead, 63, 30).Replace("\0", "");
                 년도.Text = System.Text.Encoding.Default.GetString(byteRead, 93, 4).Replace("\0", "");
                 장르.Text = System.Text.Encoding.Default.GetString(byteRead, 127, 1).Replace("\0", "");
-                if (text==artist)
+                if (tagArtist==artist)
                 {
                     fs.Flush();
                     fs.Close();
                     return;
                 }
 
-                artist = text;
-                가수명.Text = text;
+                artist = tagArtist;
+                가수명.Text = tagArtist;
                 AppState.SB.AppendFormat(@"http://ws.audioscrobbler.com/2.0/?method=artist.getinfo&artist={0}&api_key=YOUR_LASTFM_API_KEY", artist).Replace(" ", "+");
             }
             fs.Flush();
@@ -1418,7 +1415,6 @@ namespace FirstFloor.ModernUI.App.Widget
                 await Task.Run(doSomething);
                 description.BBCode = Msb.ToString();
                 Msb.Length = 0;
-                tempString = null;
             }
         }
 
@@ -1613,7 +1609,7 @@ namespace FirstFloor.ModernUI.App.Widget
         }
         bool isVolumeUp;
 
-        void v(object sender, EventArgs e)
+        void volumTimer_Tick(object sender, EventArgs e)
         {
             if (isVolumeUp)
             {
@@ -1640,7 +1636,7 @@ namespace FirstFloor.ModernUI.App.Widget
         }
         void sendMessage(string ms, string sj)
         {
-            MessageBoxResult result = ModernDialog.ShowMessage(ms, sj, MessageBoxButton.OK);
+            ModernDialog.ShowMessage(ms, sj, MessageBoxButton.OK);
             return;
         }
         private async void info_Update_Click(object sender, RoutedEventArgs e)
@@ -1655,38 +1651,38 @@ namespace FirstFloor.ModernUI.App.Widget
             string path = getFullPath(null, selectedChild);
             if (path != null)
             {
-                FileStream file2 = new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+                FileStream file = new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
                 byte[] tag = new byte[3];
-                file2.Seek(-128, SeekOrigin.End);
-                file2.Read(tag, 0, 3);
+                file.Seek(-128, SeekOrigin.End);
+                file.Read(tag, 0, 3);
                 if (System.Text.Encoding.Default.GetString(tag) != "TAG")   //ID3v1 태그가 없으면 음악 뒤에 128바이트 태그를 새로 붙인다
                 {
-                    file2.SetLength(file2.Length + 128);
-                    file2.Seek(-128, SeekOrigin.End);
-                    file2.Write(System.Text.Encoding.Default.GetBytes("TAG"), 0, 3);
+                    file.SetLength(file.Length + 128);
+                    file.Seek(-128, SeekOrigin.End);
+                    file.Write(System.Text.Encoding.Default.GetBytes("TAG"), 0, 3);
                 }
-                file2.Seek(-125, SeekOrigin.End);
+                file.Seek(-125, SeekOrigin.End);
                 byte[] title = System.Text.Encoding.Default.GetBytes(타이틀.Text);
                 Array.Resize(ref title, 30);   //고정 길이, 남는 자리는 0
-                file2.Write(title, 0, title.Length);
-                file2.Seek(-95, SeekOrigin.End);
+                file.Write(title, 0, title.Length);
+                file.Seek(-95, SeekOrigin.End);
                 byte[] artist = System.Text.Encoding.Default.GetBytes(가수명.Text);
                 Array.Resize(ref artist, 30);   //고정 길이, 남는 자리는 0
-                file2.Write(artist, 0, artist.Length);
-                file2.Seek(-65, SeekOrigin.End);
+                file.Write(artist, 0, artist.Length);
+                file.Seek(-65, SeekOrigin.End);
                 byte[] album = System.Text.Encoding.Default.GetBytes(앨범.Text);
                 Array.Resize(ref album, 30);   //고정 길이, 남는 자리는 0
-                file2.Write(album, 0, album.Length);
-                file2.Seek(-35, SeekOrigin.End);
+                file.Write(album, 0, album.Length);
+                file.Seek(-35, SeekOrigin.End);
                 byte[] year = System.Text.Encoding.Default.GetBytes(년도.Text);
                 Array.Resize(ref year, 4);   //고정 길이, 남는 자리는 0
-                file2.Write(year, 0, year.Length);
+                file.Write(year, 0, year.Length);
                 byte[] genre = System.Text.Encoding.Default.GetBytes(장르.Text);
                 Array.Resize(ref genre, 1);   //고정 길이, 남는 자리는 0
-                file2.Seek(-1, SeekOrigin.End);
-                file2.Write(genre, 0, genre.Length);
-                file2.Flush();
-                file2.Close();
+                file.Seek(-1, SeekOrigin.End);
+                file.Write(genre, 0, genre.Length);
+                file.Flush();
+                file.Close();
                 플레이어.Source = new Uri(path, UriKind.Absolute);
                 await Task.Delay(1000);
                 hasTimeSpan(tl);
