@@ -13,7 +13,7 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 namespace FirstFloor.ModernUI.App.Widget.tstory
 {
-    // api.xaml에 대한 상호 작용 논리
+    // TistoryApiPanel.xaml에 대한 상호 작용 논리
     public partial class TistoryApiPanel : UserControl
     {
         public static editMode emode = editMode.none;
