@@ -29,8 +29,7 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
 
         string getRBtext()
         {
-            string str = new TextRange(RB.Document.ContentStart, RB.Document.ContentEnd).Text.Replace("&", "%26");
-            return str;
+            return new TextRange(RB.Document.ContentStart, RB.Document.ContentEnd).Text.Replace("&", "%26");
         }
 
         void 새포스트업로드()
@@ -61,21 +60,21 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
         {
             if (e == PostOptions.카테고리) {
                 cb공개설정.SelectedIndex = int.Parse(v);
-                bool na = false;
+                bool 선택됨 = false;
                 cb카테고리.Items.Clear();
                 cb카테고리.Items.Add("미분류");
                 int i = 0;
                 foreach (KeyValuePair<string, string> item in t_list.categoryMap) {
                     i++;
                     cb카테고리.Items.Add(item.Key);
-                    if (na == false) {
+                    if (선택됨 == false) {
                         if (item.Value == t_list.categoryId) {
                             cb카테고리.SelectedIndex = i;
-                            na = true;
+                            선택됨 = true;
                         }
                     }
                 }
-                if (na == false) cb카테고리.SelectedIndex = 0;
+                if (선택됨 == false) cb카테고리.SelectedIndex = 0;
             }
             else if (e == PostOptions.visibility) {
                 foreach (object item in cb공개설정.Items) {
@@ -146,9 +145,7 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
                 if (TistoryApiPanel.토큰 == null) { // 잘못 들어옴
                     try {
                         메뉴.Text = "토큰을 받아야 합니다";
-                        double delayTime = 1;
-                        Action func = () => AppState.link.LinkNavigator.Navigate(new Uri("/Widget/tstory/TistoryApiPanel.xaml", UriKind.Relative), this, null);
-                        AfterDelay.invoke(delayTime, func);
+                        AfterDelay.invoke(1, () => AppState.link.LinkNavigator.Navigate(new Uri("/Widget/tstory/TistoryApiPanel.xaml", UriKind.Relative), this, null));
                         TistoryApiPanel.emode = editMode.none;
                     }
                     catch {
