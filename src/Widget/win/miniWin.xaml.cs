@@ -42,7 +42,7 @@ namespace FirstFloor.ModernUI.App.Widget.win
                 testPanel.Visibility = Visibility.Visible;
             }
             sb = new StringBuilder();
-            bt.Click += (param0, param1) =>
+            bt.Click += (s, e) =>
              {
                  Process.Start(출처);
              };
@@ -543,8 +543,7 @@ namespace FirstFloor.ModernUI.App.Widget.win
         {
             if (e.Key == Key.Return)
             {
-				var tb = ((TextBox)sender).Name;
-                switch (tb) {
+                switch (((TextBox)sender).Name) {
                     case "Tclass":
                         hc(NODE += "[@class='" + Tclass.Text + "']", false);
                         break;
@@ -560,8 +559,7 @@ namespace FirstFloor.ModernUI.App.Widget.win
         /// </summary>
         void boxchecked(object sender, RoutedEventArgs e)
         {
-			var rb = ((RadioButton)sender).Name;
-            switch (rb) {
+            switch (((RadioButton)sender).Name) {
                 case "eutf":
                     enc = Encoding.UTF8;
                     break;
@@ -576,8 +574,7 @@ namespace FirstFloor.ModernUI.App.Widget.win
         /// </summary>
         void tagchecked(object sender, RoutedEventArgs e)
         {
-			var rb = ((RadioButton)sender).Name;
-			switch (rb) {
+			switch (((RadioButton)sender).Name) {
                 case "div":
                     NODE = "//div";
                     break;
