@@ -807,7 +807,7 @@ namespace FirstFloor.ModernUI.App.Widget
                 }
 
                 string Uid = null;
-                string tempahr = null;
+                string fileName = null;
                 if (!isFind)
                 {
                     foreach (TreeViewItem tvi in ListmainTreeNode)
@@ -826,9 +826,9 @@ namespace FirstFloor.ModernUI.App.Widget
                     foreach (string str in myFiles)
                     {
                         FileInfo a = new FileInfo(str);
-                        tempahr = a.Name;
-                        fromTVI.Items.Add(new TreeViewItem { Uid = Uid, Tag = lastFolderName, Header = tempahr });
-                        musicSB.AppendFormat("[list]^{0}^{1}^{2}", Uid, lastFolderName, tempahr);
+                        fileName = a.Name;
+                        fromTVI.Items.Add(new TreeViewItem { Uid = Uid, Tag = lastFolderName, Header = fileName });
+                        musicSB.AppendFormat("[list]^{0}^{1}^{2}", Uid, lastFolderName, fileName);
                         sw.WriteLine(musicSB);
                         musicSB.Length = 0;
                     }
@@ -841,11 +841,11 @@ namespace FirstFloor.ModernUI.App.Widget
                     foreach (string str in myFiles)
                     {
                         FileInfo a = new FileInfo(str);
-                        tempahr = a.Name;
-                        if (!temp.Contains(tempahr))
+                        fileName = a.Name;
+                        if (!temp.Contains(fileName))
                         {
-                            fromTVI.Items.Add(new TreeViewItem { Uid = Uid, Tag = lastFolderName, Header = tempahr });
-                            musicSB.AppendFormat("[list]^{0}^{1}^{2}", Uid, lastFolderName, tempahr);
+                            fromTVI.Items.Add(new TreeViewItem { Uid = Uid, Tag = lastFolderName, Header = fileName });
+                            musicSB.AppendFormat("[list]^{0}^{1}^{2}", Uid, lastFolderName, fileName);
                             sw.WriteLine(musicSB);
                             musicSB.Length = 0;
                         }
@@ -1387,10 +1387,10 @@ namespace FirstFloor.ModernUI.App.Widget
             Msb.Length = 0;
             string range = null;
             string href = null;
-            Action doSomething = null;
+            Action 링크변환 = null;
             using (StringReader strReader = new StringReader(tempString))
             {
-                doSomething = () =>
+                링크변환 = () =>
                 {
                     while ((tempString = strReader.ReadLine()) != null)
                     {
@@ -1412,7 +1412,7 @@ namespace FirstFloor.ModernUI.App.Widget
                         else Msb.Append(tempString);
                     }
                 };
-                await Task.Run(doSomething);
+                await Task.Run(링크변환);
                 description.BBCode = Msb.ToString();
                 Msb.Length = 0;
             }
