@@ -218,17 +218,15 @@ namespace FirstFloor.ModernUI.App.Youtube
 
                 AppState.movieWin.video.Stop();
 
-                var SO = await DownloadUrlResolver.GetDownloadUrlsAsync(MySB("http://www.youtube.com/watch?v={0}", 주소));
+                var videoInfos = await DownloadUrlResolver.GetDownloadUrlsAsync(MySB("http://www.youtube.com/watch?v={0}", 주소));
 
-                var highestQualityVideo = SO
+                Linfo = videoInfos
                     .Cast<VideoInfo>()
                     .OrderByDescending(videoInfo => videoInfo.Resolution)
                     .Select(videoInfo => new { videoInfo, videoInfo.AudioType })
                     .Select(a => new { a, a.videoInfo.VideoType })
                     .Where(a => (a.a.AudioType != AudioType.Unknown && a.VideoType == VideoType.Mp4))
                    .Select(a => new info { Resolution = a.a.videoInfo.Resolution, Extension = a.a.videoInfo.VideoExtension, Url = a.a.videoInfo.DownloadUrl }).ToList();
-
-                Linfo = highestQualityVideo;
 
                 AppState.SB.Length = 0;
                 int width720 = 0;
@@ -547,7 +545,6 @@ namespace FirstFloor.ModernUI.App.Youtube
             AppState.SB.AppendFormat(format, value);
             value = AppState.SB.ToString();
             AppState.SB.Length = 0;
-            format = null;
             return value;
         }
 
@@ -556,8 +553,6 @@ namespace FirstFloor.ModernUI.App.Youtube
             AppState.SB.AppendFormat(format, value, value2, value3);
             value2 = AppState.SB.ToString();
             AppState.SB.Length = 0;
-            value3 = null;
-            format = null;
             return value2;
         }
         public async Task<List<YTube>> LoadVideosKey(string keyWord)
@@ -615,9 +610,7 @@ namespace FirstFloor.ModernUI.App.Youtube
                 }
                 else
                 {
-                    string url = searCh;
-                    
-                    var requset = WebRequest.Create(url);
+                    var requset = WebRequest.Create(searCh);
                     using (var response = await requset.GetResponseAsync()) 
                     using (var stream = response.GetResponseStream())
                     using (var reader = System.Xml.XmlReader.Create(stream)) 
