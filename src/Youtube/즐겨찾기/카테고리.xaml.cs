@@ -23,7 +23,7 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
         int sel;
         bool changeCompleted;
 
-        public 카테고리(string A, string B)
+        public 카테고리(string title, string video)
         {
             InitializeComponent();
             Left = Void.mainLeft; Width = Void.mainWidth;
@@ -31,8 +31,8 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
 
             scb = (SolidColorBrush)new BrushConverter().ConvertFromString(Properties.Settings.Default.악센트컬러);
 
-            제목.Text = A;
-            주소.Text = B;
+            제목.Text = title;
+            주소.Text = video;
 
             getCategory1();
             getCategory2();
