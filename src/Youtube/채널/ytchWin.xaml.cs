@@ -64,7 +64,7 @@ namespace FirstFloor.ModernUI.App.Youtube.채널
 
             if (bt.Name == "채널추가버튼")
             {
-                ob.listCollection.Add(new listBoxItem() { FileName = AppState.유투브메인.infos[(int)AppState.유투브메인.즐겨찾기인덱스].author, FilePath = AppState.유투브메인.infos[(int)AppState.유투브메인.즐겨찾기인덱스].user });
+                ob.listCollection.Add(new listBoxItem() { FileName = AppState.유투브메인.infos[AppState.유투브메인.즐겨찾기인덱스].author, FilePath = AppState.유투브메인.infos[AppState.유투브메인.즐겨찾기인덱스].user });
                 writeData();
             }
             else
