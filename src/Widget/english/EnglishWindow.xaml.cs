@@ -46,14 +46,14 @@ namespace FirstFloor.ModernUI.App.Widget.english
 
             InitializeComponent();
             Void.winPosition(this, close, topmenu);
-            Closing +=  (param0, param1) => { media.Stop(); };
+            Closing +=  (s, e) => { media.Stop(); };
 
             media = AppState.미디어;
             sb = new StringBuilder();
             postList = new List<RSSstring>();
             webClient = new WebClient();
 
-            media.MediaOpened +=  (param0, param1) => { monitorButton.Content = ""; };
+            media.MediaOpened +=  (s, e) => { monitorButton.Content = ""; };
 
             오늘의단어(1);
         }
@@ -85,7 +85,7 @@ namespace FirstFloor.ModernUI.App.Widget.english
 
 
             this.MouseLeftButtonUp += (s, e) => relocate(e);
-            Closing +=  (param0, param1) =>
+            Closing +=  (s, e) =>
            {
                if (dic != null)
                {
@@ -247,7 +247,7 @@ namespace FirstFloor.ModernUI.App.Widget.english
                     else
                     {
                         dic = new winFrame(300, 500, getStr(), null); relocate(null);
-                        dic.win.Closed += (param0, param1) => dic = null;   //닫힌 사전창은 없는 것으로
+                        dic.win.Closed += (s, ee) => dic = null;   //닫힌 사전창은 없는 것으로
                     }
                 }
             }
