@@ -41,12 +41,12 @@ namespace FirstFloor.ModernUI.App.Widget.DoList
      
 
             //이미 추가한 메모의 글만 지운다
-            mCont.PreviewMouseLeftButtonDown +=  (param0, param1) => { if (memoList.Items.Cast<MemoItem>().Any(m => m.text == mCont.Text)) mCont.Text = ""; };
-            mSubj.PreviewMouseLeftButtonDown +=  (param0, param1) => { if (memoList.Items.Cast<MemoItem>().Any(m => m.title == mSubj.Text)) mSubj.Text = ""; };
+            mCont.PreviewMouseLeftButtonDown +=  (s, e) => { if (memoList.Items.Cast<MemoItem>().Any(m => m.text == mCont.Text)) mCont.Text = ""; };
+            mSubj.PreviewMouseLeftButtonDown +=  (s, e) => { if (memoList.Items.Cast<MemoItem>().Any(m => m.title == mSubj.Text)) mSubj.Text = ""; };
 
             readFromFile();
 
-            Closing +=  (param0, param1) =>
+            Closing +=  (s, e) =>
            {
                if (isChanged) updateToFile();
            };
