@@ -32,7 +32,7 @@ namespace FirstFloor.ModernUI.App.Widget.텍스트에디터
             txt3 = "클립보드로 복사";
 
             sb = new StringBuilder();
-            wb.LoadCompleted += (param0, param1) =>
+            wb.LoadCompleted += (s, e) =>
             {
                 getTextFromWeb();
             };
@@ -41,7 +41,7 @@ namespace FirstFloor.ModernUI.App.Widget.텍스트에디터
             warn = "텍스트형식 총6자리, 날짜는 0000이며, 구약은00, 신약은 01";
             timer = new System.Windows.Threading.DispatcherTimer();
             timer.Interval = TimeSpan.FromSeconds(3);
-            timer.Tick += (param0, param1) =>
+            timer.Tick += (s, e) =>
             {
                 title.Text = txt1;
                 clbutton.Content = txt3; 
@@ -150,7 +150,7 @@ namespace FirstFloor.ModernUI.App.Widget.텍스트에디터
             return isValid;
         }
 
-        private void Button_Click_1(object sender, System.Windows.RoutedEventArgs e)
+        private void 구약_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             if (isValid())
             {
@@ -159,7 +159,7 @@ namespace FirstFloor.ModernUI.App.Widget.텍스트에디터
             }
         }
 
-        private void Button_Click_2(object sender, System.Windows.RoutedEventArgs e)
+        private void 신약_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             if (isValid())
             {
@@ -168,7 +168,7 @@ namespace FirstFloor.ModernUI.App.Widget.텍스트에디터
             }
         }
 
-        private void Button_Click_3(object sender, System.Windows.RoutedEventArgs e)
+        private void clbutton_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             Clipboard.SetText(tb1.Text);
         }
