@@ -16,9 +16,9 @@ namespace FirstFloor.ModernUI.App.Widget.텍스트에디터
         IHTMLElementCollection liCollection;
         string date;
         string warn;
-        string txt1;
-        string txt2;
-        string txt3;
+        string titleText;
+        string copiedText;
+        string copyText;
         int dateNum;
 
         System.Windows.Threading.DispatcherTimer timer;
@@ -27,9 +27,9 @@ namespace FirstFloor.ModernUI.App.Widget.텍스트에디터
         {
             InitializeComponent();
             Void.winPosition(this, close, topmenu);
-            txt1 = "티스토리 텍스트 업로더";
-            txt2 = "클립보드로 복사완료";
-            txt3 = "클립보드로 복사";
+            titleText = "티스토리 텍스트 업로더";
+            copiedText = "클립보드로 복사완료";
+            copyText = "클립보드로 복사";
 
             sb = new StringBuilder();
             wb.LoadCompleted += (s, e) =>
@@ -43,11 +43,11 @@ namespace FirstFloor.ModernUI.App.Widget.텍스트에디터
             timer.Interval = TimeSpan.FromSeconds(3);
             timer.Tick += (s, e) =>
             {
-                title.Text = txt1;
-                clbutton.Content = txt3; 
+                title.Text = titleText;
+                clbutton.Content = copyText; 
                 timer.Stop();
             };
-            title.Text = txt1;
+            title.Text = titleText;
             navigate();
         }
 
@@ -57,14 +57,14 @@ namespace FirstFloor.ModernUI.App.Widget.텍스트에디터
             liCollection = doc.getElementsByTagName("li");
             string inner = null;
 
-            bool chk1 = false;
-            bool chk2 = false;
-            bool chk3 = false;
+            bool inReading = false;
+            bool inVerses = false;
+            bool foldOpened = false;
             foreach(IHTMLElement e in tdCollection)
             {
                 inner = e.innerText;
                 if (inner == null) continue;
-                if (chk1)
+                if (inReading)
                 {
                     if (inner.StartsWith("- "))
                     {
@@ -74,18 +74,18 @@ namespace FirstFloor.ModernUI.App.Widget.텍스트에디터
                     }
                     else if (inner.Trim().EndsWith(")"))
                     {
-                        if (chk3)
+                        if (foldOpened)
                             sb.AppendFormat("\n</P><P style=\"TEXT-ALIGN: center\"><br />{0}</P><P>", inner);
                         else
                         {
                             sb.AppendFormat("</P>\n[#M_더보기|접기|<P style=\"TEXT-ALIGN: center\"><br />{0}</P><P>", inner);
-                            chk3 = true;
+                            foldOpened = true;
                         }
                             
                     }
                     else
                     {
-                        if (chk2)
+                        if (inVerses)
                         {
                             if (inner.Split('\n').Length <= 5)
                             {
@@ -97,7 +97,7 @@ namespace FirstFloor.ModernUI.App.Widget.텍스트에디터
                         {
                             if (inner.Contains(":") && inner.Contains("-"))
                             {
-                                chk2 = true;
+                                inVerses = true;
                                 sb.AppendFormat("<br />\n{0}", inner.Replace("\n", "\n<br />"));
                             }
                         }
@@ -107,7 +107,7 @@ namespace FirstFloor.ModernUI.App.Widget.텍스트에디터
                 {
                     if (inner.StartsWith("365 일독성경"))
                     {
-                        chk1 = true;
+                        inReading = true;
                         
                         sb.AppendFormat("<P><br />{0}", inner.Replace("365 일독성경 ", "").Replace(" (1)", "").Replace(" (2)", ""));
                     }
@@ -117,8 +117,8 @@ namespace FirstFloor.ModernUI.App.Widget.텍스트에디터
             tb1.Text = sb.ToString();
             Clipboard.SetText(tb1.Text);
             sb.Length = 0;
-            title.Text = txt2;
-            clbutton.Content = txt2;
+            title.Text = copiedText;
+            clbutton.Content = copiedText;
             timer.Start();
         }
         void navigate()
