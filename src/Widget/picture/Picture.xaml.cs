@@ -85,7 +85,7 @@ namespace FirstFloor.ModernUI.App.Widget.picture
             Links = new LinkCollection();
             timer = new System.Windows.Threading.DispatcherTimer();
             timer.Interval = TimeSpan.FromSeconds(preference.slideSpeed);
-            timer.Tick += (sender, param) =>
+            timer.Tick += (sender, e) =>
             {
                 num++;
                 if (num >= 490 || num >= Links.Count) num = 0;
@@ -163,7 +163,7 @@ namespace FirstFloor.ModernUI.App.Widget.picture
                 return null;
             }
         }
-        private void picture_name_MouseRightButtonUp_1(object sender, MouseButtonEventArgs e)
+        private void picture_name_MouseRightButtonUp(object sender, MouseButtonEventArgs e)
         {
             url = Links.Select(l => l.Source).Skip(num).FirstOrDefault()?.ToString();
             if (url != null) System.Diagnostics.Process.Start(url);
