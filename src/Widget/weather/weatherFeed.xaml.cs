@@ -88,7 +88,6 @@ namespace FirstFloor.ModernUI.App.Widget.weather
             }
             else 동네날씨(fos.weatherLocal);
             전국날씨();
-            all = null;
 
             물음표버튼.Click += (s, ee) => 물음표버튼클릭();
             동네텍박.PreviewMouseLeftButtonDown += (s, ee) => Void.clearText(s, ee);
@@ -196,8 +195,6 @@ namespace FirstFloor.ModernUI.App.Widget.weather
                     동네텍박.Text = item.Value;
                 }
                 xe = null;
-                feeds = null;
-                category = null;
             });
         }
 
@@ -217,7 +214,6 @@ namespace FirstFloor.ModernUI.App.Widget.weather
                     전국뷰.Items.Add(new Feed { 지역 = item.지역, 기온 = getArrange2(item.기온), 날씨 = item.날씨 });
                 }
                 xe = null;
-                feeds = null;
             });
         }
 
@@ -258,7 +254,6 @@ namespace FirstFloor.ModernUI.App.Widget.weather
                     j++;
                 }
                 xe = null;
-                feeds = null;
             });
         }
 
