@@ -75,7 +75,7 @@ namespace FirstFloor.ModernUI.App.Widget.movie
             {
                 AppState.movieWin = this;
 
-                var m = new movie();
+                new movie();
 
                 SizeChanged += (s, e) =>
                 {
@@ -121,7 +121,7 @@ namespace FirstFloor.ModernUI.App.Widget.movie
                         AppState.유투브메인.즐겨찾기인덱스 = 0;
                 }
 
-                AppState.유투브메인.control_SelectedEvent((sbyte)(AppState.유투브메인.즐겨찾기인덱스));
+                AppState.유투브메인.control_SelectedEvent(AppState.유투브메인.즐겨찾기인덱스);
             }
             catch
             {
