@@ -150,8 +150,7 @@ namespace FirstFloor.ModernUI.App.Widget.movie
             ofd.Filter = "(mp4,wmv,avi)|*.mp4;*.wmv;*.avi|All files (*.*)|*.*";
             if (ofd.ShowDialog() == true)
             {
-                string[] tempFile = ofd.FileNames;
-                foreach (string path in tempFile)
+                foreach (string path in ofd.FileNames)
                 {
                     FileInfo fi = new FileInfo(path);
                     ob.listCollection.Add(new listBoxItem() { FileName = fi.Name, FilePath = path });
@@ -238,8 +237,7 @@ namespace FirstFloor.ModernUI.App.Widget.movie
             {
                 if (path.Contains(".mkv"))
                 {
-                    var MessageBoxResult = ModernDialog.ShowMessage("mkv파일 실행하려면, 코덱을 설치해야 합니다. 코덱 다운받으러 갈까요?", "코덱 다운받으러 가기", MessageBoxButton.YesNo);
-                    if (MessageBoxResult == MessageBoxResult.Yes)
+                    if (ModernDialog.ShowMessage("mkv파일 실행하려면, 코덱을 설치해야 합니다. 코덱 다운받으러 갈까요?", "코덱 다운받으러 가기", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                     {
                         System.Diagnostics.Process.Start("http://software.naver.com/software/summary.nhn?softwareId=MFS_100875&categoryId=C0500000");
                     }
@@ -296,7 +294,6 @@ namespace FirstFloor.ModernUI.App.Widget.movie
         private void 버튼클릭(object sender, System.Windows.RoutedEventArgs e)
         {
             Button button = sender as Button;
-            MessageBoxResult result;
 
 
             switch (button.Name)
@@ -305,8 +302,7 @@ namespace FirstFloor.ModernUI.App.Widget.movie
                     Open_Executed();
                     break;
                 case "지우기버튼":
-                    result = ModernDialog.ShowMessage("정말 리스트 지울껴?? 파일은 보존됩니다", "목록 지우기", System.Windows.MessageBoxButton.YesNo);
-                    if (result == MessageBoxResult.Yes)
+                    if (ModernDialog.ShowMessage("정말 리스트 지울껴?? 파일은 보존됩니다", "목록 지우기", System.Windows.MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                     {
                         if (AppState.movieWin != null)
                         {
@@ -490,9 +486,6 @@ namespace FirstFloor.ModernUI.App.Widget.movie
             {
                 return;
             }
-            strReader = null;
-            tempString = null;
-            tempLines = null;
 
             if (listsmi.Count == 0) return;     //SYNC 줄이 하나도 없는 파일
             if (listsmi == listSMI2) approvedCompletion(listsmi);   //첫째 자막의 싱크와 번호는 건드리지 않는다
