@@ -34,15 +34,15 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
             제목.Text = title;
             주소.Text = video;
 
-            getCategory1();
-            getCategory2();
+            getCategoryTree();
+            getCategoryCombo();
 
             treeView.MouseRightButtonUp += DeleteButton_Click;
             this.KeyDown += (s, e) => Void.closeWindow(this, e);
             close.Click += (s, e) => { Close(); };
         }
 
-        private void getCategory1()
+        private void getCategoryTree()
         {
             try
             {
@@ -95,7 +95,7 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
             catch { }
         }
 
-        private void getCategory2()
+        private void getCategoryCombo()
         {
             try
             {
@@ -468,7 +468,7 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
                 File.Move(tmp, Str.카테고리파일);
 
                 treeView.Items.Clear();
-                getCategory1();
+                getCategoryTree();
                 changeCompleted = true;
             }
             catch { }
