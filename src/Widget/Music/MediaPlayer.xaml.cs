@@ -945,8 +945,8 @@ namespace FirstFloor.ModernUI.App.Widget
             if (parentChanged)
             {//기록파일 변경
                 parentChanged = false;
-                if (opt주소 != null) opt2();
-                else opt1();
+                if (opt주소 != null) MyOpt_change();
+                else MyOpt_open();
             }
             if (isFound) isFound = false;
             string str = selectedChild.Header.ToString();
@@ -1014,14 +1014,14 @@ namespace FirstFloor.ModernUI.App.Widget
             }
         }
 
-        void opt1()
+        void MyOpt_open()
         {
             opt주소 = getOptPath();
             createFile(opt주소);
             MyOpt_read_from_txtFile();
         }
 
-        void opt2()
+        void MyOpt_change()
         {
             if (modified)
             {
