@@ -13,7 +13,7 @@ namespace FirstFloor.ModernUI.App
             var timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromSeconds(delay_seconds);
             timer.Start();
-            timer.Tick += (s, e) => { func(); timer.Stop(); timer = null; };
+            timer.Tick += (s, e) => { timer.Stop(); func(); timer = null; };
         }
     }
     #endregion ●─────────── AfterDelay 끝 ────────────●

@@ -194,7 +194,7 @@ namespace FirstFloor.ModernUI.App
                         if (mainLeft != 0)
                             win.Left = mainLeft - win.Width;
                         else
-                            win.Left = mainLeft + win.Width;
+                            win.Left = mainLeft + mainWidth;
                     }
                 }
             }

@@ -171,6 +171,7 @@ namespace FirstFloor.ModernUI.App
             string playerVersion = null;
             if (key != null)
                 playerVersion = (string)key.GetValue("PlayerVersion");
+            key?.Close();
 
             if (playerVersion != null)
                 MyBool.isWinMediaIndstalled = true;

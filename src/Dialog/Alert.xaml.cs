@@ -102,10 +102,8 @@ namespace FirstFloor.ModernUI.App.Dialog
                             case "url":
                                 if (tb.Text.Split('/').Length < 3) break;
                                 AppState.미디어.Source = new Uri(tb.Text.Substring(tb.Text.IndexOf("/url/") + 5), UriKind.Absolute);
-                                AppState.미디어.MediaOpened += (s, args) =>
-                                {
-                                    AppState.미디어.Play();
-                                };
+                                AppState.미디어.MediaOpened -= 열리면재생;
+                                AppState.미디어.MediaOpened += 열리면재생;
                                 break;
 
                         }
@@ -114,6 +112,11 @@ namespace FirstFloor.ModernUI.App.Dialog
                     Close();
                     break;
             }
+        }
+
+        private static void 열리면재생(object sender, RoutedEventArgs e)
+        {
+            AppState.미디어.Play();
         }
 
     }

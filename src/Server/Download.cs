@@ -1,4 +1,5 @@
 using FirstFloor.ModernUI.App.Properties;
+using FirstFloor.ModernUI.Windows.Controls;
 using System;
 using System.ComponentModel;
 using System.Net;
@@ -47,7 +48,10 @@ namespace FirstFloor.ModernUI.App.Server
                 else
                     B.Content = "▼";
 
-                System.Diagnostics.Process.Start(파일path.Substring(0, 파일path.LastIndexOf("/")));
+                if (e.Error != null)
+                    ModernDialog.ShowMessage(e.Error.Message, "다운로드", MessageBoxButton.OK);
+                else
+                    System.Diagnostics.Process.Start(파일path.Substring(0, 파일path.LastIndexOf("/")));
             }
 
             wc.Dispose();
