@@ -852,7 +852,7 @@ namespace FirstFloor.ModernUI.App.Widget
                     }
                     if (temp.Count > 0) temp.Clear();
                 }
-                if (fromTVI != null)
+                if (!isFind && fromTVI != null)
                 {
                     ListSubTrees.Add(fromTVI);
                 }
@@ -1302,7 +1302,7 @@ namespace FirstFloor.ModernUI.App.Widget
 
                 artist = tagArtist;
                 가수명.Text = tagArtist;
-                AppState.SB.AppendFormat(@"http://ws.audioscrobbler.com/2.0/?method=artist.getinfo&artist={0}&api_key=YOUR_LASTFM_API_KEY", artist).Replace(" ", "+");
+                AppState.SB.AppendFormat(@"http://ws.audioscrobbler.com/2.0/?method=artist.getinfo&artist={0}&api_key=YOUR_LASTFM_API_KEY", Uri.EscapeDataString(artist));
             }
             fs.Flush();
             fs.Close();
@@ -1364,7 +1364,7 @@ namespace FirstFloor.ModernUI.App.Widget
         {
             BitmapImage bitmap = new BitmapImage();
             bitmap.BeginInit();
-            bitmap.CacheOption = BitmapCacheOption.None;
+            bitmap.CacheOption = BitmapCacheOption.OnLoad;    //스트림이 닫히기 전에 읽어 둔다
             bitmap.StreamSource = stream;
             bitmap.EndInit();
             myImage.Source = bitmap;
@@ -1381,6 +1381,7 @@ namespace FirstFloor.ModernUI.App.Widget
         int durationNum;
         private async void getDescription(string str)
         {
+            StringBuilder Msb = new StringBuilder();   //호출마다 따로 쓴다
             Msb.Append(str);
             Msb.Replace("<a", "\n<a").Replace("&quot;", " ' ");
             var tempString = Msb.ToString();
@@ -1710,7 +1711,7 @@ namespace FirstFloor.ModernUI.App.Widget
         private void 정보얻기_Click(object sender, RoutedEventArgs e)
         {
             if (정보가수.Text == "") return;
-            AppState.SB.AppendFormat(@"http://ws.audioscrobbler.com/2.0/?method=artist.getinfo&artist={0}&api_key=YOUR_LASTFM_API_KEY", 정보가수.Text.Replace(" ", "+"));
+            AppState.SB.AppendFormat(@"http://ws.audioscrobbler.com/2.0/?method=artist.getinfo&artist={0}&api_key=YOUR_LASTFM_API_KEY", Uri.EscapeDataString(정보가수.Text));
             getAlbumArt();
         }
         private void 정보가수_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
