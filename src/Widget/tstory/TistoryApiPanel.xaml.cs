@@ -1,4 +1,5 @@
 using FirstFloor.ModernUI.App.Properties;
+using FirstFloor.ModernUI.Windows.Controls;
 using Microsoft.CSharp.RuntimeBinder;
 using mshtml;
 using SHDocVw;
@@ -154,7 +155,10 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
                 loggedOn = true;
                 AppState.link.LinkNavigator.Navigate(uri, this, null);
             }
-            catch { }
+            catch (Exception e)
+            {
+                ModernDialog.ShowMessage(e.Message, "티스토리", MessageBoxButton.OK);
+            }
         }
         private bool validChar(TextBox ob)
         {

@@ -62,10 +62,11 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
         }
         void showList(string url,bool init)
         {
-            t_api.Clear();
+            var 목록 = t_api = new List<TistoryAPI>();
             postGrid.ItemsSource = null;
             httpClient(url, () =>
             {
+                if (목록 != t_api) return; // 뒤에 보낸 요청이 있으면 이 응답은 버린다
                 var myItems = from item in xe.Descendants("post") orderby item.Element("date").Value descending select item;
                 foreach (var item in myItems)
                 {
@@ -82,7 +83,10 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
                     totalCount = double.Parse(xe.Descendants("totalCount").First().Value);
                     pageInit(init);
                 }
-                catch { }
+                catch (Exception e)
+                {
+                    ModernDialog.ShowMessage(e.Message, "티스토리", MessageBoxButton.OK);
+                }
                 postGrid.ItemsSource = t_api;
             });
 
@@ -239,9 +243,10 @@ namespace FirstFloor.ModernUI.App.Widget.tstory
                 request.Method = "POST";
                 request.ContentType = "application/x-www-form-urlencoded; charset=UTF-8";
                 byte[] byteDataParams = Encoding.UTF8.GetBytes(api_data);
-                Stream st = request.GetRequestStream();
-                st.Write(byteDataParams, 0, byteDataParams.Length);
-                st.Close();
+                using (Stream st = request.GetRequestStream())
+                {
+                    st.Write(byteDataParams, 0, byteDataParams.Length);
+                }
 
                 using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 {
