@@ -38,7 +38,7 @@ namespace FirstFloor.ModernUI.App.Widget.News
         {
             try
             {
-                HttpClient httpClient = new HttpClient();
+                using (HttpClient httpClient = new HttpClient())
                 using (HttpResponseMessage response = await httpClient.GetAsync(url))
                 {
                     if (response.IsSuccessStatusCode)

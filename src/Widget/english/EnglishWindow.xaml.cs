@@ -55,6 +55,16 @@ namespace FirstFloor.ModernUI.App.Widget.english
 
             media.MediaOpened +=  (s, e) => { monitorButton.Content = ""; };
 
+            this.MouseLeftButtonUp += (s, e) => relocate(e);
+            Closing +=  (s, e) =>
+           {
+               if (dic != null)
+               {
+                   dic.win.Close();
+                   dic = null;
+               }
+           };
+
             오늘의단어(1);
         }
 
@@ -82,17 +92,6 @@ namespace FirstFloor.ModernUI.App.Widget.english
 
                     searchBox.Text = getStr();
                 });
-
-
-            this.MouseLeftButtonUp += (s, e) => relocate(e);
-            Closing +=  (s, e) =>
-           {
-               if (dic != null)
-               {
-                   dic.win.Close();
-                   dic = null;
-               }
-           };
         }
 
 
@@ -238,7 +237,7 @@ namespace FirstFloor.ModernUI.App.Widget.english
             {
                 if (searchBox.SelectedText.Length < 15)
                 {
-                    sb.AppendFormat("http://m.engdic.daum.net/search.do?q={0}", searchBox.SelectedText);
+                    sb.AppendFormat("http://m.engdic.daum.net/search.do?q={0}", Uri.EscapeDataString(searchBox.SelectedText));
                     if (dic != null)
                     {
                         relocate(null);

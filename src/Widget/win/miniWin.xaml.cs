@@ -518,7 +518,7 @@ namespace FirstFloor.ModernUI.App.Widget.win
                         {
                             var html = new HtmlDocument();
                             html.LoadHtml(reader.ReadToEnd());
-                            foreach (var node in html.DocumentNode.SelectNodes(NODE))
+                            foreach (var node in html.DocumentNode.SelectNodes(isClass ? str : NODE))
                             {
                                 if (isClass || (!isClass && node.Id == str))
                                 {
@@ -545,7 +545,7 @@ namespace FirstFloor.ModernUI.App.Widget.win
             {
                 switch (((TextBox)sender).Name) {
                     case "Tclass":
-                        hc(NODE += "[@class='" + Tclass.Text + "']", false);
+                        hc(NODE + "[@class='" + Tclass.Text + "']", true);
                         break;
                     case "Tid":
                         hc(Tid.Text, false);
