@@ -233,7 +233,7 @@ namespace FirstFloor.ModernUI.App.Widget.movie
                     writeData();
                 }
             }
-            catch
+            catch (Exception ex)
             {
                 if (path.Contains(".mkv"))
                 {
@@ -243,6 +243,7 @@ namespace FirstFloor.ModernUI.App.Widget.movie
                     }
 
                 }
+                else ModernDialog.ShowMessage(path + " 을 재생할 수 없습니다.\n" + ex.Message, "재생 오류", MessageBoxButton.OK);
             }
         }
 
@@ -401,6 +402,10 @@ namespace FirstFloor.ModernUI.App.Widget.movie
             {
                 readComplete1 = false;
                 자막친구1.자막친구들텍스트블럭.Text = null;
+                reached = false;
+                sync_index = 0;
+                if (timer != null) timer.Stop();    //앞 자막의 싱크 대기 타이머
+                timer = null;
             }
             listsmi.Clear();
         }
@@ -446,6 +451,8 @@ namespace FirstFloor.ModernUI.App.Widget.movie
 
             string[] tempLines;
             string tempString;
+            var sb = new StringBuilder();   //동시에 여는 자막끼리 버퍼와 목록을 나누지 않는다
+            var parsed = new List<MySMI>();
 
             tempLines = await Task.Run<string[]>(() =>
             {
@@ -455,11 +462,11 @@ namespace FirstFloor.ModernUI.App.Widget.movie
             await Task.Run(() =>
             {
                 foreach (var item in tempLines)
-                    AppState.SB.Append(item.Replace("<SYNC", "\n<SYNC"));
+                    sb.Append(item.Replace("<SYNC", "\n<SYNC"));
             });
 
-            var strReader = new StringReader(AppState.SB.ToString());
-            AppState.SB.Length = 0;
+            var strReader = new StringReader(sb.ToString());
+            sb.Length = 0;
 
             tempString = null;
 
@@ -477,16 +484,19 @@ namespace FirstFloor.ModernUI.App.Widget.movie
                                 string name = match.Groups[2].Value;
                                 string context = match.Groups[3].Value;
 
-                                listsmi.Add(new MySMI(int.Parse(start), name, context));
+                                parsed.Add(new MySMI(int.Parse(start), name, context));
                             }
                         }
                     });
             }
-            catch
+            catch (Exception ex)
             {
+                ModernDialog.ShowMessage(filePath + " 자막을 읽을 수 없습니다.\n" + ex.Message, "자막 오류", MessageBoxButton.OK);
                 return;
             }
 
+            clearHistory(listsmi);
+            listsmi.AddRange(parsed);
             if (listsmi.Count == 0) return;     //SYNC 줄이 하나도 없는 파일
             if (listsmi == listSMI2) approvedCompletion(listsmi);   //첫째 자막의 싱크와 번호는 건드리지 않는다
             else 싱크맞추기(listsmi);
@@ -551,9 +561,9 @@ namespace FirstFloor.ModernUI.App.Widget.movie
                 reached = true;
                 sync_index = listsmi.Count();
 
-                for (var i = 0; i < sync_index; i++)
+                for (var i = 0; i <= sync_index; i++)
                 {
-                    if (live.video.Position.TotalMilliseconds < listsmi[i].SYNC_START)
+                    if (i == sync_index || live.video.Position.TotalMilliseconds < listsmi[i].SYNC_START)   //마지막 자막 뒤면 끝 번호에 둔다
                     {
                         smi_index = i;
 
@@ -590,9 +600,9 @@ namespace FirstFloor.ModernUI.App.Widget.movie
             }
             else
             {
-                for (var i = 0; i < listsmi.Count(); i++)
+                for (var i = 0; i <= listsmi.Count(); i++)
                 {
-                    if (live.video.Position.TotalMilliseconds < listsmi[i].SYNC_START)
+                    if (i == listsmi.Count() || live.video.Position.TotalMilliseconds < listsmi[i].SYNC_START)   //마지막 자막 뒤면 끝 번호에 둔다
                     {
                         smi_index = i;
 

@@ -125,7 +125,7 @@ namespace FirstFloor.ModernUI.App.Widget.movie
             }
             catch
             {
-                Close();
+                closeWin();
                 ModernDialog.ShowMessage("ytPlayControl error", "", MessageBoxButton.OK);
             }
         }
@@ -390,8 +390,7 @@ namespace FirstFloor.ModernUI.App.Widget.movie
             타임라인.Value = curWidth * (타임라인.Maximum - 타임라인.Minimum) + 타임라인.Minimum;
             video.Position = TimeSpan.FromSeconds(타임라인.Value);
 
-            video.Play();
-            timer.Start();
+            pause(false);   //멈춘 채 옮겨도 다시 재생되니 멈춤 표시도 푼다
             if (moviePlayer.readComplete1)
             {
                 moviePlayer.싱크맞추기();
