@@ -219,6 +219,8 @@ namespace FirstFloor.ModernUI.App.Youtube
                 AppState.movieWin.video.Stop();
 
                 var videoInfos = await DownloadUrlResolver.GetDownloadUrlsAsync(MySB("http://www.youtube.com/watch?v={0}", 주소));
+                ytubeEnabled = false;
+                this.해상도.Items.Clear();
 
                 Linfo = videoInfos
                     .Cast<VideoInfo>()
@@ -230,6 +232,7 @@ namespace FirstFloor.ModernUI.App.Youtube
 
                 AppState.SB.Length = 0;
                 int width720 = 0;
+                res360 = 0;
                 for (int i = 0; i < Linfo.Count(); i++)
                 {
                     해상도.Items.Add(Linfo[i].Resolution + Linfo[i].Extension);
@@ -398,7 +401,7 @@ namespace FirstFloor.ModernUI.App.Youtube
                     키워드 = 키워드.Replace(" ", "+");
                 }
 
-                if (키워드 != string.Empty)
+                if (키워드 != string.Empty && 검색박스.Text != "키워드를 입력하세요")
                 {
                     Settings.Default.YoutubeText = 키워드;
                     썸네일등장해볼까(키워드);
@@ -406,7 +409,7 @@ namespace FirstFloor.ModernUI.App.Youtube
                 }
                 else
                 {
-                    if (키워드 == "키워드를 입력하세요")
+                    if (검색박스.Text == "키워드를 입력하세요")
                     {
                         return;
                     }
@@ -432,7 +435,7 @@ namespace FirstFloor.ModernUI.App.Youtube
             }
             else
             {
-                if (검색박스.Text == "검색어 입력" || 검색박스.Text == "")
+                if (검색박스.Text == "검색어 입력" || 검색박스.Text == "키워드를 입력하세요" || 검색박스.Text == "")
                 {
                     검색박스.Text = null;
                 }
@@ -606,6 +609,10 @@ namespace FirstFloor.ModernUI.App.Youtube
                                   .ToList();
                             }
                         }
+                        else
+                        {
+                            response.EnsureSuccessStatusCode();
+                        }
                     }
                 }
                 else
@@ -632,9 +639,10 @@ namespace FirstFloor.ModernUI.App.Youtube
                 accessComplte = true;
                 return infos;
             }
-            catch
+            catch (Exception ex)
             {
                 accessComplte = false;
+                ModernDialog.ShowMessage(ex.Message, "유투브 검색", MessageBoxButton.OK);
             }
             return infos;
         }

@@ -147,6 +147,8 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
                     {
                         treeView.Items.Remove(treeView.SelectedItem);
                         updateTxt(temp.Header.ToString(), true);
+                        분류콤보박스.Items.Clear();
+                        getCategoryCombo();
                     }
                     this.Visibility = Visibility.Visible;
                 }
@@ -154,6 +156,8 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
                 {
                     treeView.Items.Remove(treeView.SelectedItem);
                     updateTxt(temp.Header.ToString(), true); 
+                    분류콤보박스.Items.Clear();
+                    getCategoryCombo();
                 }
             }
 
@@ -386,7 +390,10 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                ModernDialog.ShowMessage(ex.Message, "즐겨찾기 추가", MessageBoxButton.OK);
+            }
         }
 
         private bool writeCategory(string category)
@@ -400,12 +407,12 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
 
         private bool writeEmbedUrl(string category, string subject, string embedUrl)
         {
-            AppState.SB.AppendFormat("[favor]^{0}^{1}^{2}", subject, category, embedUrl);
+            string line = AppState.SB.AppendFormat("[favor]^{0}^{1}^{2}", subject, category, embedUrl).ToString();
+            AppState.SB.Clear();
             using (FileStream fs = new FileStream(Str.카테고리파일, FileMode.Append, FileAccess.Write, FileShare.Read))
             using (StreamWriter writer = new StreamWriter(fs))
             {
-                writer.WriteLine(AppState.SB);
-                AppState.SB.Clear();
+                writer.WriteLine(line);
             }
             return true;
         }
@@ -419,8 +426,9 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
         {
             if (e.Key == Key.Return)
             {
+                if (string.IsNullOrEmpty(changedTxt) || changedTxt.Contains("^") || sel >= 분류콤보박스.Items.Count) return;
                 pendingText = changedTxt;
-                updateTxt(분류콤보박스.Items[sel].ToString(), changedTxt);
+                if (!updateTxt(분류콤보박스.Items[sel].ToString(), changedTxt)) return;
                 분류콤보박스.Items[sel] = changedTxt;
                 AfterDelay.invoke(1, () => 분류콤보박스.Text = pendingText);
             }
@@ -431,7 +439,7 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
             if (분류콤보박스.SelectedIndex != -1) sel = 분류콤보박스.SelectedIndex;
         }
 
-        private void updateTxt(string oldItem, string newItem)
+        private bool updateTxt(string oldItem, string newItem)
         {
             try
             {
@@ -470,8 +478,13 @@ namespace FirstFloor.ModernUI.App.Youtube.즐겨찾기
                 treeView.Items.Clear();
                 getCategoryTree();
                 changeCompleted = true;
+                return true;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                ModernDialog.ShowMessage(ex.Message, "분류 이름 바꾸기", MessageBoxButton.OK);
+                return false;
+            }
         }
 
 
