@@ -1121,7 +1121,6 @@ namespace FirstFloor.ModernUI.App.Widget
             
           
             readData();
-            Msb = new StringBuilder();
             
             timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromSeconds(1);
@@ -1423,7 +1422,6 @@ namespace FirstFloor.ModernUI.App.Widget
         DispatcherTimer volumTimer;
         DispatcherTimer durationTimer;
         Stream stream;
-        StringBuilder Msb;
         MediaElement 플레이어;
         DoubleAnimation da;
 
